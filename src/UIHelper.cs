@@ -1,0 +1,88 @@
+using UnityEngine;
+
+public static class UIHelper
+{
+	/// <summary>
+	/// Routes the chosen trigger on uiObject to the method named onButton.Method.Name on
+	/// receiverObject; only the name is kept, so lambdas or methods on other objects will not be
+	/// reached.
+	/// </summary>
+	public static void RegisterUIButtonHandler( GameObject uiObject, GameObject receiverObject, UIButtonHandler onButton, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick,bool isTweenScale = true )
+	{
+		UIButtonMessage buttonMessage = RegisterUIButtonHandler( uiObject, receiverObject, trigger,isTweenScale );
+		
+		if( buttonMessage != null )
+		{
+			buttonMessage.functionName = onButton.Method.Name;
+			buttonMessage.target = receiverObject;
+		}
+	}
+	
+	public static void RegisterUIButtonHandler( MonoBehaviour component, GameObject receiverObject, UIButtonHandler onButton, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick,bool isTweenScale = true  )
+	{
+		if( component != null )
+		{
+			RegisterUIButtonHandler( component.gameObject, receiverObject, onButton, trigger , isTweenScale);
+		}
+	}
+	
+	/// <summary>
+	/// Returns null without changes if either object is null; otherwise reuses any existing
+	/// UIButtonMessage.
+	/// </summary>
+	public static UIButtonMessage RegisterUIButtonHandler( GameObject uiObject, GameObject receiverObject, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick,bool isTweenScale = true )
+	{
+		if( uiObject == null )
+			return null;
+		
+		if( receiverObject == null )
+			return null;
+		
+		UIButtonMessage buttonMessage = uiObject.GetComponent<UIButtonMessage>();
+		
+		if( buttonMessage == null )
+		{
+			buttonMessage = uiObject.AddComponent<UIButtonMessage>();
+		}
+		
+		buttonMessage.trigger = trigger;
+		
+		SphereCollider obj1 = uiObject.GetComponent<SphereCollider>();
+		
+		// A collider is needed to receive touches; an existing sphere or box collider is kept as
+		// is.
+		if(obj1 == null) 
+		{
+			BoxCollider obj2 = uiObject.GetComponent<BoxCollider>();
+			
+			if( obj2 == null )
+			{
+				obj2 = uiObject.AddComponent<BoxCollider>();
+				obj2.isTrigger = true;
+				// Pulled slightly toward the camera, sized to the first child sprite, or 1x1 when
+				// there is none.
+				obj2.center = new Vector3(0,0,-3);
+				obj2.size = new Vector3(1,1,0);
+				
+				UISprite sprite = uiObject.GetComponentInChildren<UISprite>();
+				if( sprite != null )
+				{
+					obj2.size = new Vector3(sprite.localSize.x, sprite.localSize.y, 0);
+				}
+			}
+		}
+		
+		if( isTweenScale == true )
+		{
+			// Checks for ButtonScale but adds ButtonTweenScale, so calling this again on an object
+			// without ButtonScale adds another ButtonTweenScale.
+			ButtonScale buttonScale = uiObject.GetComponent<ButtonScale>();
+			
+			if( buttonScale == null )
+			{
+				uiObject.AddComponent<ButtonTweenScale>();
+			}
+		}
+		return buttonMessage;
+	}
+}
