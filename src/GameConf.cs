@@ -418,7 +418,7 @@ public class GameConf:UnityEngine.Object
     
     #region Get/Set [ _item ]
     private static List_Object _item = null;
-    private static List_Point _itemPoint = null;
+    private static List_Point _itemPoint;
 
     public static List_Object item
     {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Common;
 using System.Linq;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Model;
 
 /// <summary>

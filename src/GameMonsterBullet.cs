@@ -15,7 +15,7 @@ public class GameMonsterBullet : MonoBehaviour
 
 	void Awake()
 	{
-		gameObject.layer                              = (int)GameConfig.GameLayer.OBJECT_EVENT;
+		gameObject.layer                              = (int)GameLayer.OBJECT_EVENT;
 		SphereCollider tCol							= gameObject.AddComponent<SphereCollider>();
 		sec_distance								= GameConf.monData[Assets.Scripts.Model.OBJECT_NUM.MONSTER_0].bulletSpeed;
 		total_distance								= GameConf.totalMapLength;

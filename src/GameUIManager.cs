@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Game.System;
-using Assets.Scripts.Network;
 using System.IO;
 using Assets.Scripts.Model;
 
@@ -1345,7 +1343,7 @@ public class GameUIManager : MonoBehaviour
 				{
 					_isPlayResultSound = true;
 					SoundHelper.Sound.PlayAudioClip("out_score_clear");
-					SoundHelper.Sound.PlayAudioClip("outgame_score_firework ");
+					SoundHelper.Sound.PlayAudioClip("outgame_score_firework");
 				}
 				gameUI.go_result.SetActive(true);
 				StartCoroutine(startResultAnimation());
@@ -1709,11 +1707,11 @@ public class GameUIManager : MonoBehaviour
 
 	void setTotalScore()
 	{
-		// Score text is not updated before the run starts or after the RUN2 step, so the final
+		// Score text is not updated before the run starts or after the BACK step, so the final
 		// number is not overwritten.
 		if (_state == STATE.READY)
 			return;
-		if (GameCtrl.getinstance.step > GameCtrl.STEP.RUN2)
+		if (GameCtrl.getinstance.step > GameCtrl.STEP.BACK)
 			return;
 
 		gameUI.lb_numScore.text = (_scoreStar + (int)scoreDistance).ToString();

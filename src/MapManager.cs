@@ -335,7 +335,7 @@ public class MapManager
 		List<GameObject> mapColliderList = new List<GameObject> ();
 		for(int i=0 ;i< _mapObjectInfoList.Count;i++){
 			MapObjectInfo mapObjectInfo = _mapObjectInfoList[i];
-			if (mapObjectInfo.Type == ObjectType.Collider) {
+			if (mapObjectInfo.Type == ObjectType.MapCollider) {
 				GameObject mapCollider = loadGameObect (mapObjectInfo);
 				setTransform (mapCollider, colliderRoot, mapObjectInfo);
 				mapCollider.layer = (int)GameLayer.Stage;
@@ -596,7 +596,7 @@ public class MapManager
 	private GameObject loadGameObect (MapObjectInfo mapObjectInfo)
 	{
 		AssetBundle assetBundle = null;
-		if (mapObjectInfo.Type == ObjectType.Collider) {
+		if (mapObjectInfo.Type == ObjectType.MapCollider) {
 			assetBundle = getAssetBundle ("Collider");
 		} else  if (mapObjectInfo.Type == ObjectType.MapRender) {
 			assetBundle = getAssetBundle ("Render");

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using JsonFx.Json;
 using Assets.Scripts.Model;
-using Assets.Scripts.Controller;
 using Assets.Scripts.Common;
 
 

@@ -1,0 +1,185 @@
+// The host start: plays the engine's part for the game's scripts on the engine stand-in (stubs/UnityEngine).
+// It builds each scene's objects as the scenes hold them, pumps frames on its own clock, reads commands
+// from standard input (one a line) and prints what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Host
+{
+	public const float FrameTime = 1f / 30f;
+	public static readonly string[] Scenes = { "Start", "Main", "GameMain", "ResultScene", "MapTool" };
+
+	public static int Main(string[] args)
+	{
+		Boot(args.Length > 0 ? args[0] : "PLATFORM_DRGNCR_AND", args.Length > 1 ? args[1] : null);
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.In.ReadLine()) != null)
+		{
+			try { Run(line, Console.Out); }
+			catch (Exception e) { Console.WriteLine("host: " + e.Message); }
+		}
+		if (!EngineHost.QuitRequested) EngineHost.Quit();
+		return 0;
+	}
+
+	/// <summary>Sets the platform and loads level 0, as the engine does when the app starts.</summary>
+	public static void Boot(string platformType, string runtimePlatform)
+	{
+		PlatformSwitch.PlatformType type = (PlatformSwitch.PlatformType)Enum.Parse(typeof(PlatformSwitch.PlatformType), platformType);
+		if (runtimePlatform == null)
+			runtimePlatform = type == PlatformSwitch.PlatformType.PLATFORM_MAPTOOL ? "WindowsEditor" : "Android";
+		Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), runtimePlatform);
+		EngineHost.SceneNames = Scenes;
+		EngineHost.SceneBuilder = name => BuildScene(name, type);
+		EngineHost.LoadScene(Scenes[0]);
+	}
+
+	static GameObject Add(string name, string tag, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		foreach (Type t in components)
+			EngineHost.FillSceneReferences(go.AddComponent(t));
+		return go;
+	}
+
+	/// <summary>The objects each scene holds: the game's scripts, the camera and the interface root.</summary>
+	public static void BuildScene(string name, PlatformSwitch.PlatformType type)
+	{
+		switch (name)
+		{
+		case "Start":
+			GameObject ps = new GameObject("PlatformSwitch");
+			ps.AddComponent<PlatformSwitch>().platformType = type;
+			EngineHost.FillSceneReferences(ps.GetComponent<PlatformSwitch>());
+			Add("PlatformCallbacksObj", null, typeof(PlatformCallbacks));
+			break;
+		case "Main":
+			Add("UIRoot", null, typeof(UIRoot));
+			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource));
+			Add("StateManager", null, typeof(StateManager), typeof(AudioSource));
+			Add("MainUIManager", null, typeof(MainUIManager));
+			break;
+		case "GameMain":
+			Add("UIRoot", null, typeof(UIRoot));
+			Add("ModeImage", null).AddComponent<UISprite>();
+			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource), typeof(CameraControl));
+			Add("Player", "Player", typeof(PlayerControl));
+			GameUIManager ui = Add("gameUI", "gameUI", typeof(GameUIManager)).GetComponent<GameUIManager>();
+			ui.gameUI.go_navigation.AddComponent<RunNavigation>();
+			Add("GameCtrl", null, typeof(GameCtrl));
+			break;
+		case "MapTool":
+			Add("UIRoot", null, typeof(UIRoot));
+			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource));
+			GameObject target = Add("Target", null);
+			new GameObject("marker").AddComponent<MeshRenderer>().transform.parent = target.transform;
+			Add("ToolCtrl", null, typeof(MapTool));
+			Add("MTPage_Load", null, typeof(MTPage_Load));
+			Add("MTPage_StageChoice", null, typeof(MTPage_StageChoice));
+			Add("MTPage_MapView", null, typeof(MTPage_MapView));
+			Add("MTPage_Editor", null, typeof(MTPage_Editor));
+			break;
+		}
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+			EngineHost.Step(FrameTime);
+	}
+
+	public static void Seconds(float s)
+	{
+		Frames((int)Math.Ceiling(s / FrameTime));
+	}
+
+	/// <summary>An active object by its name or its path from the root.</summary>
+	public static GameObject Find(string name)
+	{
+		List<GameObject> all = EngineHost.SceneObjects().Where(g => g && g.activeInHierarchy).ToList();
+		return all.LastOrDefault(g => EngineHost.PathOf(g) == name) ?? all.LastOrDefault(g => g.name == name);
+	}
+
+	static Vector2 Point(string[] w)
+	{
+		return new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+	}
+
+	static void SendTouch(TouchPhase phase, Vector2 at)
+	{
+		Input.mousePosition = new Vector3(at.x, at.y, 0);
+		if (phase == TouchPhase.Began) Input.SetMouseButton(0, true);
+		if (phase == TouchPhase.Ended) Input.SetMouseButton(0, false);
+		Touch t = new Touch();
+		t.fingerId = 0;
+		t.phase = phase;
+		t.position = at;
+		Input.SetTouches(t);
+		Frames(1);
+		if (phase == TouchPhase.Ended) Input.SetTouches();
+	}
+
+	/// <summary>Runs one command line.</summary>
+	public static void Run(string line, TextWriter output)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		string arg = w.Length > 1 ? w[1].Trim() : "";
+		string[] xy = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0])
+		{
+		case "frames": Frames(int.Parse(arg)); break;
+		case "wait": Seconds(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+		case "click": Target(arg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frames(1); break;
+		case "press": Target(arg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); Frames(1); break;
+		case "release": Target(arg).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); Frames(1); break;
+		case "key": Input.SetKey(Key(arg), true); Frames(1); Input.SetKey(Key(arg), false); Frames(1); break;
+		case "keydown": Input.SetKey(Key(arg), true); Frames(1); break;
+		case "keyup": Input.SetKey(Key(arg), false); Frames(1); break;
+		case "touch": SendTouch(TouchPhase.Began, Point(xy)); break;
+		case "drag": SendTouch(TouchPhase.Moved, Point(xy)); break;
+		case "untouch": SendTouch(TouchPhase.Ended, Point(xy)); break;
+		case "type": string[] f = arg.Split(new[] { ' ' }, 2); Target(f[0]).GetComponent<UIInput>().value = f.Length > 1 ? f[1] : ""; Frames(1); break;
+		case "focus": EngineHost.Focus(arg != "lost"); Frames(1); break;
+		case "screen": PrintScreen(output); break;
+		case "quit": EngineHost.Quit(); break;
+		default: output.WriteLine("host: unknown command " + w[0]); break;
+		}
+	}
+
+	static KeyCode Key(string name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+	}
+
+	static GameObject Target(string name)
+	{
+		GameObject go = Find(name);
+		if (go == null) throw new Exception("no active object " + name);
+		return go;
+	}
+
+	/// <summary>Prints the active, enabled widgets: label texts, sprite and texture names, by object path.</summary>
+	public static void PrintScreen(TextWriter output)
+	{
+		output.WriteLine("--- screen: " + Application.loadedLevelName);
+		foreach (GameObject go in EngineHost.SceneObjects())
+		{
+			if (!go || !go.activeInHierarchy) continue;
+			foreach (UIWidget w in go.GetComponents<UIWidget>())
+			{
+				if (!w.enabled) continue;
+				string shown = w is UILabel ? "label: " + ((UILabel)w).text
+					: w is UISprite && !string.IsNullOrEmpty(((UISprite)w).spriteName) ? "sprite: " + ((UISprite)w).spriteName
+					: w is UITexture && ((UITexture)w).mainTexture != null ? "texture: " + ((UITexture)w).mainTexture.name : null;
+				if (shown != null && shown != "label: ") output.WriteLine(EngineHost.PathOf(go) + " " + shown);
+			}
+		}
+		output.WriteLine("---");
+	}
+}

@@ -1,0 +1,93 @@
+// Stand-in for NGUI's widgets: UIWidget, UISprite, UILabel, UITexture, UIPanel, UIRoot and
+// UISpriteAnimation. They keep their values; nothing is drawn.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = new Color(1f, 1f, 1f, 1f);
+	public int depth;
+	public int width = 100;
+	public int height = 100;
+
+	public float alpha
+	{
+		get { return color.a; }
+		set { Color c = color; c.a = Mathf.Clamp01(value); color = c; }
+	}
+
+	public Vector2 localSize { get { return new Vector2(width, height); } }
+
+	public virtual Texture mainTexture { get { return null; } set { } }
+
+	/// <summary>Would size the widget to its art; the art is missing, so the size is kept.</summary>
+	public virtual void MakePixelPerfect() { }
+
+	/// <summary>Called by the engine each frame and by callers to refresh; nothing to redraw.</summary>
+	public void Update() { }
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName = "";
+	float mFillAmount = 1f;
+
+	/// <summary>Filled part of the sprite, 0..1.</summary>
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
+}
+
+public class UILabel : UIWidget
+{
+	public string text = "";
+	public int fontSize = 16;
+}
+
+public class UITexture : UIWidget
+{
+	Texture mTexture;
+	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+}
+
+public class UIPanel : MonoBehaviour
+{
+	public float alpha = 1f;
+	public int depth;
+	/// <summary>Offset of the clipped area; SpringPanel moves it opposite to the panel.</summary>
+	public Vector2 clipOffset;
+
+	public GameObject cachedGameObject { get { return gameObject; } }
+	public Transform cachedTransform { get { return transform; } }
+}
+
+public class UIRoot : MonoBehaviour
+{
+}
+
+/// <summary>Cycles the sprite on the same object through namePrefix + "00", "01", ...
+/// (frameCount frames, the atlas that would list them being missing) at framesPerSecond,
+/// on unscaled time.</summary>
+public class UISpriteAnimation : MonoBehaviour
+{
+	public int framesPerSecond = 30;
+	public string namePrefix = "";
+	public int frameCount = 4;
+
+	float mDelta;
+	int mIndex;
+	UISprite mSprite;
+
+	void Update()
+	{
+		if (mSprite == null) mSprite = GetComponent<UISprite>();
+		if (mSprite == null || framesPerSecond <= 0 || frameCount <= 0) return;
+		mDelta += RealTime.deltaTime;
+		float rate = 1f / framesPerSecond;
+		if (mDelta < rate) return;
+		mIndex = (mIndex + (int)(mDelta / rate)) % frameCount;
+		mDelta %= rate;
+		mSprite.spriteName = namePrefix + mIndex.ToString("00");
+	}
+}

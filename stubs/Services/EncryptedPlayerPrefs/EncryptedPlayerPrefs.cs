@@ -1,0 +1,9 @@
+// Stand-in for the EncryptedPlayerPrefs helper: the values are kept through PlayerPrefs, unencrypted.
+using UnityEngine;
+
+public static class EncryptedPlayerPrefs
+{
+    public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
+
+    public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+}

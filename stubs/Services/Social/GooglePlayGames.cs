@@ -1,0 +1,27 @@
+// Stand-in for the Google Play Games plugin: activation is logged (UnityEngine.Social is the sign-in);
+// the multiplayer types exist only because the game names them.
+using UnityEngine;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform
+    {
+        public static bool DebugLogEnabled;
+
+        public static PlayGamesPlatform Instance { get; private set; }
+
+        public static PlayGamesPlatform Activate()
+        {
+            if (Instance == null) Instance = new PlayGamesPlatform();
+            Debug.Log("PlayGamesPlatform.Activate");
+            return Instance;
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public class TurnBasedMatch { }
+
+    public class Invitation { }
+}
