@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's asset loading and storage: Resources, prefab files, AssetBundle, WWW, Caching, PlayerPrefs.
+// Stand-in for the Unity engine's asset loading and storage: Resources (with the text prefab format), AssetBundle (a zip), WWW, Caching, PlayerPrefs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,316 +13,262 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public static class Resources
-    {
-        internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        internal static readonly string[] exts = { ".prefab", ".xml", ".txt", ".bytes", ".json", ".mat", ".ogg", ".wav", ".mp3", ".png", ".jpg" };
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] exts = { ".prefab", ".xml", ".txt", ".bytes", ".mat", ".ogg", ".wav", ".png" };
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type type)
-        {
-            var basePath = Path.Combine(Application.dataPath, "Resources", path);
-            foreach (var ext in exts)
-            {
-                if (!type.IsAssignableFrom(TypeFor(ext))) continue;
-                var key = basePath + ext;
-                if (cache.TryGetValue(key, out var hit) && hit) return hit;
-                if (!File.Exists(key)) continue;
-                return cache[key] = Make(Path.GetFileName(path), ext, File.ReadAllBytes(key));
-            }
-            return null;
-        }
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object o) { }
+		public static Object Load(string path) => Load(path, typeof(Object));
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+		public static Object Load(string path, Type type)
+		{
+			var basePath = Path.Combine(Application.dataPath, "Resources", path);
+			foreach (var ext in exts)
+			{
+				var file = basePath + ext;
+				if (!type.IsAssignableFrom(TypeFor(ext))) continue;
+				if (cache.TryGetValue(file, out var hit) && hit) return hit;
+				if (File.Exists(file)) return cache[file] = Make(Path.GetFileName(path), ext, File.ReadAllBytes(file));
+			}
+			return null;
+		}
 
-        internal static Type TypeFor(string ext)
-        {
-            switch (ext.ToLowerInvariant())
-            {
-                case ".prefab": return typeof(GameObject);
-                case ".mat": return typeof(Material);
-                case ".ogg": case ".wav": case ".mp3": return typeof(AudioClip);
-                case ".png": case ".jpg": return typeof(Texture2D);
-                default: return typeof(TextAsset);
-            }
-        }
-        internal static Object Make(string name, string ext, byte[] data)
-        {
-            var t = TypeFor(ext);
-            if (t == typeof(GameObject)) return Prefab(name, Encoding.UTF8.GetString(data));
-            if (t == typeof(Material)) return new Material((Shader)null) { name = name };
-            if (t == typeof(AudioClip)) return new AudioClip { name = name };
-            if (t == typeof(Texture2D)) { var tex = new Texture2D(2, 2) { name = name }; tex.LoadImage(data); return tex; }
-            return new TextAsset { name = name, data = data };
-        }
+		internal static string Text(byte[] b)
+		{
+			var t = Encoding.UTF8.GetString(b);
+			return t.Length > 0 && t[0] == '\uFEFF' ? t.Substring(1) : t;
+		}
+		internal static Type TypeFor(string ext)
+		{
+			switch (ext)
+			{
+				case ".prefab": return typeof(GameObject);
+				case ".mat": return typeof(Material);
+				case ".ogg": case ".wav": return typeof(AudioClip);
+				case ".png": return typeof(Texture2D);
+				default: return typeof(TextAsset);
+			}
+		}
+		internal static Object Make(string name, string ext, byte[] data)
+		{
+			var t = TypeFor(ext);
+			if (t == typeof(GameObject)) return Prefab(name, Text(data));
+			if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (t == typeof(AudioClip)) return new AudioClip { name = name };
+			if (t == typeof(Texture2D)) { var tex = new Texture2D(2, 2) { name = name }; tex.LoadImage(data); return tex; }
+			return new TextAsset { name = name, data = data };
+		}
 
-        // A prefab file: lines "TypeName" (on the root) or "Child/Path: TypeName"; '#' comments. The result is a placeholder asset, not in the scene.
-        internal static GameObject Prefab(string name, string text)
-        {
-            bool was = EngineHost.assetMode;
-            EngineHost.assetMode = true;
-            try
-            {
-                var root = new GameObject(name, false) { placeholder = true };
-                var added = new List<Component>();
-                foreach (var raw in text.Split('\n'))
-                {
-                    var line = raw.Trim();
-                    if (line.Length == 0 || line.StartsWith("#")) continue;
-                    int i = line.IndexOf(':');
-                    string path = i >= 0 ? line.Substring(0, i).Trim() : "", tn = i >= 0 ? line.Substring(i + 1).Trim() : line;
-                    var type = FindType(tn);
-                    if (type == null) { Debug.LogError("Prefab " + name + ": unknown type " + tn); continue; }
-                    var go = path.Length == 0 ? root : root.tr.Find(path).go;
-                    added.Add(go.Find(type, false) ?? go.AddComponent(type));
-                }
-                foreach (var c in added) EngineHost.FillSceneReferences(c);
-                return root;
-            }
-            finally { EngineHost.assetMode = was; }
-        }
-        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
-        internal static Type FindType(string n)
-        {
-            if (types.TryGetValue(n, out var t) && t != null) return t;
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                t = a.GetType(n);
-                if (t != null) break;
-                try { t = a.GetTypes().FirstOrDefault(x => x.Name == n && typeof(Component).IsAssignableFrom(x)); } catch { }
-                if (t != null) break;
-            }
-            return types[n] = t;
-        }
-    }
+		// A prefab file: lines "TypeName" (on the root) or "Child/Path: TypeName", '#' comments. The result is a placeholder asset, not in the scene.
+		internal static GameObject Prefab(string name, string text)
+		{
+			bool was = EngineHost.assetMode;
+			EngineHost.assetMode = true;
+			try
+			{
+				var root = new GameObject(name, false) { placeholder = true };
+				var added = new List<Component>();
+				foreach (var raw in text.Split('\n'))
+				{
+					var line = raw.Trim();
+					if (line.Length == 0 || line.StartsWith("#")) continue;
+					int i = line.IndexOf(':');
+					string path = i >= 0 ? line.Substring(0, i).Trim() : "", tn = line.Substring(i + 1).Trim();
+					var type = FindType(tn);
+					if (type == null) { Debug.LogError("Prefab " + name + ": unknown type " + tn); continue; }
+					var go = path.Length == 0 ? root : root.tr.Find(path).go;
+					added.Add(go.Find(type, false) ?? go.AddComponent(type));
+				}
+				foreach (var c in added) EngineHost.FillSceneReferences(c);
+				return root;
+			}
+			finally { EngineHost.assetMode = was; }
+		}
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static Type FindType(string n)
+		{
+			if (types.TryGetValue(n, out var t) && t != null) return t;
+			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				try { t = a.GetType(n) ?? a.GetTypes().FirstOrDefault(x => x.Name == n && typeof(Component).IsAssignableFrom(x)); } catch { }
+				if (t != null) break;
+			}
+			return types[n] = t;
+		}
+	}
 
-    public class AssetBundle : Object
-    {
-        readonly List<(string name, string ext, byte[] data)> entries = new List<(string, string, byte[])>();
-        readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-        internal static AssetBundle FromBytes(byte[] bytes)
-        {
-            try
-            {
-                var b = new AssetBundle();
-                using (var zip = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read))
-                    foreach (var e in zip.Entries)
-                    {
-                        if (e.FullName.EndsWith("/")) continue;
-                        var ms = new MemoryStream();
-                        using (var s = e.Open()) s.CopyTo(ms);
-                        b.entries.Add((Path.GetFileNameWithoutExtension(e.Name), Path.GetExtension(e.Name).ToLowerInvariant(), ms.ToArray()));
-                    }
-                return b;
-            }
-            catch (Exception e) { Debug.LogError("AssetBundle: cannot read bundle: " + e.Message); return null; }
-        }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary);
-        public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes(binary);
-        public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? FromBytes(File.ReadAllBytes(path)) : null;
-        public static AssetBundle LoadFromFile(string path) => CreateFromFile(path);
-        public Object mainAsset => null;
+	// A bundle is a zip of named assets; an entry's extension gives its type as for Resources.
+	public class AssetBundle : Object
+	{
+		readonly List<(string name, string ext, byte[] data)> entries = new List<(string, string, byte[])>();
+		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		internal static AssetBundle FromBytes(byte[] bytes)
+		{
+			try
+			{
+				var b = new AssetBundle();
+				using (var zip = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read))
+					foreach (var e in zip.Entries)
+					{
+						if (e.Name.Length == 0) continue;
+						var ms = new MemoryStream();
+						using (var s = e.Open()) s.CopyTo(ms);
+						b.entries.Add((Path.GetFileNameWithoutExtension(e.Name), Path.GetExtension(e.Name).ToLowerInvariant(), ms.ToArray()));
+					}
+				return b;
+			}
+			catch (Exception e) { Debug.LogError("AssetBundle: cannot read bundle: " + e.Message); return null; }
+		}
+		public bool Contains(string name) => entries.Exists(e => e.name == name);
+		public Object Load(string name) => Load(name, typeof(Object));
+		public Object Load(string name, Type type)
+		{
+			foreach (var e in entries)
+			{
+				if (e.name != name || !type.IsAssignableFrom(Resources.TypeFor(e.ext))) continue;
+				var key = e.name + e.ext;
+				if (!loaded.TryGetValue(key, out var o) || !o) loaded[key] = o = Resources.Make(e.name, e.ext, e.data);
+				return o;
+			}
+			return null;
+		}
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects) foreach (var o in loaded.Values) Destroy(o);
+			loaded.Clear();
+			entries.Clear();
+			destroyed = true;
+		}
+	}
 
-        public bool Contains(string name) => entries.Exists(e => e.name == name);
-        public Object Load(string name) => Load(name, typeof(Object));
-        public Object Load(string name, Type type)
-        {
-            foreach (var e in entries)
-            {
-                if (e.name != name || !type.IsAssignableFrom(Resources.TypeFor(e.ext))) continue;
-                var key = e.name + e.ext;
-                if (!loaded.TryGetValue(key, out var o) || !o) loaded[key] = o = Resources.Make(e.name, e.ext, e.data);
-                return o;
-            }
-            return null;
-        }
-        public T Load<T>(string name) where T : Object => Load(name, typeof(T)) as T;
-        public Object LoadAsset(string name) => Load(name);
-        public Object LoadAsset(string name, Type type) => Load(name, type);
-        public T LoadAsset<T>(string name) where T : Object => Load<T>(name);
-        public Object[] LoadAll() => LoadAll(typeof(Object));
-        public Object[] LoadAll(Type type) => entries.Select(e => Load(e.name, type)).Where(o => o != null).Distinct().ToArray();
-        public Object[] LoadAllAssets() => LoadAll();
-        public string[] GetAllAssetNames() => entries.Select(e => e.name + e.ext).ToArray();
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects) foreach (var o in loaded.Values) Destroy(o);
-            loaded.Clear();
-            entries.Clear();
-            destroyed = true;
-        }
-    }
+	// Downloads kept by LoadFromCacheOrDownload, one file per url and version under persistentDataPath/Cache.
+	public static class Caching
+	{
+		public static long maximumAvailableDiskSpace { get; set; } = 4L << 30;
+		internal static string Folder => Path.Combine(Application.persistentDataPath, "Cache");
+		internal static string FileFor(string url, int version) =>
+			Path.Combine(Folder, new string(url.Select(ch => char.IsLetterOrDigit(ch) || ch == '.' || ch == '-' ? ch : '_').ToArray()) + "_v" + version);
+		public static bool CleanCache() { if (Directory.Exists(Folder)) Directory.Delete(Folder, true); return true; }
+	}
 
-    public static class Caching
-    {
-        public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-        public static long spaceFree => maximumAvailableDiskSpace - spaceOccupied;
-        public static long spaceOccupied => Directory.Exists(Folder) ? new DirectoryInfo(Folder).GetFiles().Sum(f => f.Length) : 0;
-        public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-        public static bool enabled { get; set; } = true;
-        public static bool ready => true;
-        internal static string Folder => Path.Combine(Application.persistentDataPath, "Cache");
-        internal static string FileFor(string url, int version)
-        {
-            var sb = new StringBuilder();
-            foreach (var ch in url) sb.Append(char.IsLetterOrDigit(ch) || ch == '.' || ch == '-' ? ch : '_');
-            return Path.Combine(Folder, sb + "_v" + version);
-        }
-        public static bool IsVersionCached(string url, int version) => File.Exists(FileFor(url, version));
-        public static bool CleanCache()
-        {
-            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
-            return true;
-        }
-    }
+	// Real HTTP on a background task (the hosts game-api.example and cdn.example go to GAME_SERVER_URL), and file:// reads.
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly string _url;
+		byte[] _bytes;
+		string _error;
+		volatile bool _done;
+		Task task;
+		AssetBundle bundle;
 
-    public class WWW : IDisposable
-    {
-        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        readonly string _url;
-        byte[] _bytes;
-        string _error;
-        volatile bool _done;
-        Task task;
-        AssetBundle bundle;
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+		public WWW(string url) : this(url, null, null) { }
+		public WWW(string url, byte[] postData, Hashtable headers)
+		{
+			_url = url;
+			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) ReadFile(url.Substring(7));
+			else task = Task.Run(() => Fetch(Redirect(url), postData, headers));
+		}
+		WWW(string url, byte[] cached, bool fromCache) { _url = url; _bytes = cached; _done = true; }
 
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Hashtable headers)
-        {
-            _url = url;
-            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) { ReadFile(url.Substring(7)); return; }
-            task = Task.Run(() => Fetch(Redirect(url), postData, headers));
-        }
-        WWW(string url, byte[] cached, bool fromCache) { _url = url; _bytes = cached; _done = true; }
+		internal static string Redirect(string url)
+		{
+			if (!Uri.TryCreate(url, UriKind.Absolute, out var u) || (u.Host != "game-api.example" && u.Host != "cdn.example")) return url;
+			var b = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			return (string.IsNullOrEmpty(b) ? "http://127.0.0.1:8780" : b).TrimEnd('/') + u.PathAndQuery;
+		}
+		void ReadFile(string path)
+		{
+			if (!File.Exists(path)) path = Uri.UnescapeDataString(path);
+			try { _bytes = File.ReadAllBytes(path); }
+			catch (Exception) { _error = "Couldn't open file " + path; }
+			_done = true;
+		}
+		void Fetch(string url, byte[] post, Hashtable headers)
+		{
+			try
+			{
+				var req = new HttpRequestMessage(post != null ? HttpMethod.Post : HttpMethod.Get, url);
+				if (post != null) req.Content = new ByteArrayContent(post);
+				if (headers != null)
+					foreach (DictionaryEntry h in headers)
+					{
+						string k = h.Key.ToString(), v = h.Value?.ToString() ?? "";
+						if (k.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) continue;
+						if (!req.Headers.TryAddWithoutValidation(k, v)) req.Content?.Headers.TryAddWithoutValidation(k, v);
+					}
+				using (var res = http.Send(req))
+				{
+					_bytes = res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+					if (!res.IsSuccessStatusCode) _error = (int)res.StatusCode + " " + res.ReasonPhrase;
+				}
+			}
+			catch (Exception e) { _error = e.InnerException?.Message ?? e.Message; }
+			finally { _done = true; }
+		}
+		// Results block until the request ends, so a run does not depend on network timing.
+		internal void Wait() { try { task?.Wait(); } catch { } }
 
-        internal static string Redirect(string url)
-        {
-            if (!Uri.TryCreate(url, UriKind.Absolute, out var u) || (u.Host != "game-api.example" && u.Host != "cdn.example")) return url;
-            var b = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-            if (string.IsNullOrEmpty(b)) b = "http://127.0.0.1:8780";
-            return b.TrimEnd('/') + u.PathAndQuery;
-        }
-        void ReadFile(string path)
-        {
-            if (!File.Exists(path)) path = Uri.UnescapeDataString(path);
-            try { _bytes = File.ReadAllBytes(path); }
-            catch (Exception) { _error = "Couldn't open file " + path; }
-            _done = true;
-        }
-        void Fetch(string url, byte[] post, Hashtable headers)
-        {
-            try
-            {
-                var req = new HttpRequestMessage(post != null ? HttpMethod.Post : HttpMethod.Get, url);
-                if (post != null) req.Content = new ByteArrayContent(post);
-                if (headers != null)
-                    foreach (DictionaryEntry h in headers)
-                    {
-                        string k = h.Key.ToString(), v = h.Value?.ToString() ?? "";
-                        if (k.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) continue;
-                        if (!req.Headers.TryAddWithoutValidation(k, v)) req.Content?.Headers.TryAddWithoutValidation(k, v);
-                    }
-                using (var res = http.Send(req))
-                {
-                    _bytes = res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    foreach (var h in res.Headers.Concat(res.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    if (!res.IsSuccessStatusCode) _error = (int)res.StatusCode + " " + res.ReasonPhrase;
-                }
-            }
-            catch (Exception e) { _error = e.InnerException?.Message ?? e.Message; }
-            finally { _done = true; }
-        }
-        internal void Wait() { try { task?.Wait(); } catch { } }
+		public string url => _url;
+		public bool isDone => _done;
+		public float progress => _done ? 1f : 0f;
+		public string error { get { Wait(); return _error; } }
+		public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
+		public string text => Resources.Text(bytes);
+		public Texture2D texture
+		{
+			get
+			{
+				var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(_url.Split('?')[0]) };
+				t.LoadImage(bytes);
+				return t;
+			}
+		}
+		public AssetBundle assetBundle => bundle ??= error == null && bytes.Length > 0 ? AssetBundle.FromBytes(bytes) : null;
+		public void Dispose() { }
 
-        public string url => _url;
-        public bool isDone => _done;
-        public float progress => _done ? 1f : 0f;
-        public float uploadProgress => _done ? 1f : 0f;
-        public int bytesDownloaded => _done ? bytes.Length : 0;
-        public string error { get { Wait(); return _error; } }
-        public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
-        public string text
-        {
-            get
-            {
-                var t = Encoding.UTF8.GetString(bytes);
-                return t.Length > 0 && t[0] == '\uFEFF' ? t.Substring(1) : t;
-            }
-        }
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(_url.Split('?')[0]) };
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
-        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (bundle == null && error == null && bytes.Length > 0) bundle = AssetBundle.FromBytes(bytes);
-                return bundle;
-            }
-        }
-        public void Dispose() { }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
+		public static WWW LoadFromCacheOrDownload(string url, int version)
+		{
+			var file = Caching.FileFor(url, version);
+			if (File.Exists(file)) return new WWW(url, File.ReadAllBytes(file), true);
+			var w = new WWW(url);
+			if (w.task != null)
+				w.task = w.task.ContinueWith(_ =>
+				{
+					if (w._error != null || w._bytes == null || w._bytes.Length == 0) return;
+					Directory.CreateDirectory(Caching.Folder);
+					File.WriteAllBytes(file, w._bytes);
+				});
+			return w;
+		}
+	}
 
-        public static WWW LoadFromCacheOrDownload(string url, int version) => LoadFromCacheOrDownload(url, version, 0);
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            var file = Caching.FileFor(url, version);
-            if (Caching.enabled && File.Exists(file)) return new WWW(url, File.ReadAllBytes(file), true);
-            var w = new WWW(url);
-            if (w.task != null && Caching.enabled)
-                w.task = w.task.ContinueWith(_ =>
-                {
-                    if (w._error == null && w._bytes != null && w._bytes.Length > 0)
-                    {
-                        Directory.CreateDirectory(Caching.Folder);
-                        File.WriteAllBytes(file, w._bytes);
-                    }
-                });
-            return w;
-        }
-    }
-
-    // PlayerPrefs: kept in a JSON file (key -> "i:12", "f:1.5", "s:text") under Application.persistentDataPath, written on every change.
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, string> data;
-        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
-        static Dictionary<string, string> D
-        {
-            get
-            {
-                if (data != null) return data;
-                try { data = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : null; } catch { }
-                return data ??= new Dictionary<string, string>();
-            }
-        }
-        internal static void ResetCache() => data = null;
-        static void Put(string k, string v) { D[k] = v; Save(); }
-        static string Get(string k, char kind) => D.TryGetValue(k, out var v) && v.Length >= 2 && v[0] == kind ? v.Substring(2) : null;
-        public static void SetInt(string key, int value) => Put(key, "i:" + value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Put(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Put(key, "s:" + value);
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => int.TryParse(Get(key, 'i'), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => float.TryParse(Get(key, 'f'), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Get(key, 's') ?? defaultValue;
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
-        public static void DeleteAll() { D.Clear(); Save(); }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(D, new JsonSerializerOptions { WriteIndented = true }));
-    }
+	// Kept in a JSON file (key -> "i:12", "f:1.5", "s:text") under Application.persistentDataPath, written on every change.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> data;
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+		static Dictionary<string, string> D
+		{
+			get
+			{
+				if (data == null)
+					try { data = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)); } catch { }
+				return data ??= new Dictionary<string, string>();
+			}
+		}
+		internal static void ResetCache() => data = null;
+		static void Put(string k, string v) { D[k] = v; Save(); }
+		static string Get(string k, char kind) => D.TryGetValue(k, out var v) && v.Length >= 2 && v[0] == kind ? v.Substring(2) : null;
+		public static void SetInt(string key, int value) => Put(key, "i:" + value.ToString(CultureInfo.InvariantCulture));
+		public static void SetFloat(string key, float value) => Put(key, "f:" + value.ToString("R", CultureInfo.InvariantCulture));
+		public static void SetString(string key, string value) => Put(key, "s:" + value);
+		public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key, 'i'), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
+		public static float GetFloat(string key, float defaultValue = 0f) => float.TryParse(Get(key, 'f'), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
+		public static bool HasKey(string key) => D.ContainsKey(key);
+		public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
+		public static void DeleteAll() { D.Clear(); Save(); }
+		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(D, new JsonSerializerOptions { WriteIndented = true }));
+	}
 }

@@ -4,138 +4,119 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
-    {
-        internal Transform par;
-        internal readonly List<Transform> kids = new List<Transform>();
-        Vector3 lp, ls = Vector3.one;
-        Quaternion lr = Quaternion.identity;
-        internal Transform() { }
-        internal void CopyLocal(Transform o) { lp = o.lp; lr = o.lr; ls = o.ls; }
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform par;
+		internal readonly List<Transform> kids = new List<Transform>();
+		Vector3 lp, ls = Vector3.one;
+		Quaternion lr = Quaternion.identity;
+		internal Transform() { }
+		internal void CopyLocal(Transform o) { lp = o.lp; lr = o.lr; ls = o.ls; }
 
-        public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
-        public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
-        public Vector3 position
-        {
-            get => par == null ? lp : par.TransformPoint(lp);
-            set => lp = par == null ? value : par.InverseTransformPoint(value);
-        }
-        public Quaternion rotation
-        {
-            get => par == null ? lr : par.rotation * lr;
-            set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
-        }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Matrix4x4 localToWorldMatrix => par == null ? Matrix4x4.TRS(lp, lr, ls) : par.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-        public bool hasChanged { get; set; }
+		public Vector3 localPosition { get => lp; set => lp = value; }
+		public Quaternion localRotation { get => lr; set => lr = value; }
+		public Vector3 localScale { get => ls; set => ls = value; }
+		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+		public Vector3 position
+		{
+			get => par == null ? lp : par.TransformPoint(lp);
+			set => lp = par == null ? value : par.InverseTransformPoint(value);
+		}
+		public Quaternion rotation
+		{
+			get => par == null ? lr : par.rotation * lr;
+			set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
+		}
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
+		public Vector3 up => rotation * Vector3.up;
+		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+		public Vector3 right => rotation * Vector3.right;
+		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
-        public Vector3 TransformPoint(Vector3 p)
-        {
-            var v = lr * Vector3.Scale(ls, p) + lp;
-            return par == null ? v : par.TransformPoint(v);
-        }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            var v = Quaternion.Inverse(lr) * ((par == null ? p : par.InverseTransformPoint(p)) - lp);
-            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
-        }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-        static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => rotation * new Vector3(x, y, z);
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			var v = lr * Vector3.Scale(ls, p) + lp;
+			return par == null ? v : par.TransformPoint(v);
+		}
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			var v = Quaternion.Inverse(lr) * ((par == null ? p : par.InverseTransformPoint(p)) - lp);
+			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+		}
+		static float Div(float a, float b) => b == 0 ? 0 : a / b;
+		public Vector3 TransformDirection(Vector3 d) => rotation * d;
+		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
-        public void Translate(float x, float y, float z, Space space = Space.Self) => Translate(new Vector3(x, y, z), space);
-        public void Translate(Vector3 v, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(v) : v;
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-        public void Rotate(Vector3 euler, Space space)
-        {
-            var q = Quaternion.Euler(euler);
-            if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space space)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
-        public void LookAt(Vector3 point, Vector3 worldUp)
-        {
-            var d = point - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
-        }
+		public void Translate(Vector3 v) => Translate(v, Space.Self);
+		public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
+		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
+		public void Rotate(Vector3 euler, Space space)
+		{
+			var q = Quaternion.Euler(euler);
+			if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
+		public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
+		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
+		public void Rotate(Vector3 axis, float angle, Space space)
+		{
+			var q = Quaternion.AngleAxis(angle, axis);
+			if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
+		}
+		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+		public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
+		public void LookAt(Vector3 point, Vector3 worldUp)
+		{
+			var d = point - position;
+			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
 
-        public Transform parent { get => par; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
-        {
-            if (p == this) return;
-            Vector3 wp = position, ws = lossyScale;
-            Quaternion wr = rotation;
-            par?.kids.Remove(this);
-            par = p;
-            p?.kids.Add(this);
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-                var s = p == null ? Vector3.one : p.lossyScale;
-                ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
-            }
-            EngineHost.RefreshTree(go);
-        }
-        public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
-        public int childCount => kids.Count;
-        public Transform GetChild(int i) => kids[i];
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null, true); }
-        public int GetSiblingIndex() => par == null ? 0 : par.kids.IndexOf(this);
-        public void SetSiblingIndex(int i) { if (par == null) return; par.kids.Remove(this); par.kids.Insert(Mathf.Clamp(i, 0, par.kids.Count), this); }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+		public Transform parent { get => par; set => SetParent(value, true); }
+		public void SetParent(Transform p) => SetParent(p, true);
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == this) return;
+			Vector3 wp = position, ws = lossyScale;
+			Quaternion wr = rotation;
+			par?.kids.Remove(this);
+			par = p;
+			p?.kids.Add(this);
+			if (worldPositionStays)
+			{
+				position = wp;
+				rotation = wr;
+				var s = p == null ? Vector3.one : p.lossyScale;
+				ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
+			}
+			EngineHost.RefreshTree(go);
+		}
+		public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
+		public int childCount => kids.Count;
+		public Transform GetChild(int i) => kids[i];
+		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
+		public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null, true); }
 
-        // On a placeholder, a missing child is conjured (as a blank placeholder) on first lookup.
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                Transform n = null;
-                foreach (var k in t.kids) if (!k.destroyed && k.name == part) { n = k; break; }
-                if (n == null)
-                {
-                    if (!t.go.placeholder) return null;
-                    n = EngineHost.Child(t, part);
-                }
-                t = n;
-            }
-            return t;
-        }
-        public Transform FindChild(string path) => Find(path);
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-    }
+		// On a placeholder, a missing child is conjured (as a blank placeholder) on first lookup.
+		public Transform Find(string path)
+		{
+			var t = this;
+			foreach (var part in path.Split('/'))
+			{
+				if (part.Length == 0) continue;
+				Transform n = null;
+				foreach (var k in t.kids) if (!k.destroyed && k.name == part) { n = k; break; }
+				if (n == null)
+				{
+					if (!t.go.placeholder) return null;
+					n = EngineHost.Child(t, part);
+				}
+				t = n;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) => Find(path);
+		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
+	}
 }

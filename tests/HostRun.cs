@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the README's host start as its own process on a command script, against the server stand-in
+/// started here on a free port with a copy of the stage data, and gives back what it printed.
+/// </summary>
+public static class HostRun
+{
+	public static readonly string Repo = FindRepo();
+	public static readonly string Source = Path.Combine(Path.GetTempPath(), "runner-tests-" + Guid.NewGuid().ToString("N"));
+	public static readonly int Port = FreePort();
+
+	static HostRun()
+	{
+		CopyDir(Path.Combine(Repo, "Blue_MapEditor", "Assets", "AssetBundleSource"), Source);
+		GameServerHost.Start(Port, Source);
+	}
+
+	static string FindRepo()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "src", "Assets"))) dir = Path.GetDirectoryName(dir);
+		return dir;
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	static void CopyDir(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+		foreach (string d in Directory.GetDirectories(from)) CopyDir(d, Path.Combine(to, Path.GetFileName(d)));
+	}
+
+	/// <summary>A fresh device: an empty folder for PlayerPrefs and the download cache.</summary>
+	public static string NewDevice()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "runner-device-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>The commands of a first play that picks English and closes the how-to guide (sign-in).</summary>
+	public const string FirstPlay = "wait 1\nclick btn_language0\nwait 3\nclick btn_howtoClose\nwait 3\n";
+
+	/// <summary>Runs the host on the script; device keeps PlayerPrefs between runs.</summary>
+	public static string Play(string script, string device = null, string platform = "PLATFORM_DRGNCR_AND", string runtime = "Android", string serverUrl = null, params string[] env)
+	{
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + platform + " " + runtime);
+		psi.RedirectStandardInput = true;
+		psi.RedirectStandardOutput = true;
+		psi.RedirectStandardError = true;
+		psi.WorkingDirectory = Repo;
+		psi.Environment["GAME_SERVER_URL"] = serverUrl ?? "http://127.0.0.1:" + Port;
+		psi.Environment["UNITY_PERSISTENT_DATA_PATH"] = device ?? NewDevice();
+		psi.Environment["UNITY_DATA_PATH"] = Path.Combine(Repo, "src", "Assets");
+		for (int i = 0; i + 1 < env.Length; i += 2) psi.Environment[env[i]] = env[i + 1];
+		using (Process p = Process.Start(psi))
+		{
+			p.StandardInput.Write(script);
+			p.StandardInput.Close();
+			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			Assert.True(p.WaitForExit(120000), "host did not end");
+			return output + err.Result;
+		}
+	}
+
+	/// <summary>The last screen print of an output.</summary>
+	public static string LastScreen(string output)
+	{
+		int at = output.LastIndexOf("--- screen:", StringComparison.Ordinal);
+		Assert.True(at >= 0, "no screen printed:\n" + output);
+		int end = output.IndexOf("\n---\n", at, StringComparison.Ordinal);
+		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
+	}
+}
