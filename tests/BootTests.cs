@@ -3,11 +3,44 @@ using Xunit;
 public class BootTests
 {
 	[Fact]
-	public void BootsToTheMainMenuWithTheServersHearts()
+	public void BootsThroughDownloadsAndSignInToTheMainMenuWithTheServersHearts()
 	{
 		string output = HostRun.Play(HostRun.FirstPlay + "screen\n");
 		string screen = HostRun.LastScreen(output);
-		Assert.Contains("NOW LOADING(16/16)", screen);
+		Assert.Contains("lb_loading label: NOW LOADING(16/16)", screen);
 		Assert.Contains("lb_heartCount label: 5", screen);
+		Assert.Contains("lb_optionTitle label: Options", screen);
+		Assert.Contains("/ApiService/service/Version", output);
+	}
+
+	[Fact]
+	public void TextsComeFromTheLanguageDataInTheChosenLanguage()
+	{
+		string screen = HostRun.LastScreen(HostRun.Play("wait 1\nclick btn_language1\nwait 3\nscreen\n"));
+		Assert.Contains("lb_optionTitle label: 옵션", screen);
+		Assert.Contains("lb_bgm label: 배경음", screen);
+	}
+
+	[Fact]
+	public void AHeartRefreshWithTheServerDownOffersTheRetryPopup()
+	{
+		string device = HostRun.NewDevice();
+		HostRun.Play(HostRun.FirstPlay, device);
+		using (HostRun.Session host = new HostRun.Session(device))
+		{
+			host.Send("wait 5\nscreen\n");
+			host.WaitFor("\n---\n");
+			GameServerHost.Stop();
+			try
+			{
+				host.Send("wait 31\nscreen\n");
+				string screen = HostRun.LastScreen(host.Finish());
+				Assert.Contains("MessagePopup(Clone)/MessageLabel label: Network connection failed. Try again?", screen);
+			}
+			finally
+			{
+				GameServerHost.Start(HostRun.Port, HostRun.Source);
+			}
+		}
 	}
 }

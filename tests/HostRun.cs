@@ -60,23 +60,68 @@ public static class HostRun
 	/// <summary>Runs the host on the script; device keeps PlayerPrefs between runs.</summary>
 	public static string Play(string script, string device = null, string platform = "PLATFORM_DRGNCR_AND", string runtime = "Android", string serverUrl = null, params string[] env)
 	{
-		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + platform + " " + runtime);
-		psi.RedirectStandardInput = true;
-		psi.RedirectStandardOutput = true;
-		psi.RedirectStandardError = true;
-		psi.WorkingDirectory = Repo;
-		psi.Environment["GAME_SERVER_URL"] = serverUrl ?? "http://127.0.0.1:" + Port;
-		psi.Environment["UNITY_PERSISTENT_DATA_PATH"] = device ?? NewDevice();
-		psi.Environment["UNITY_DATA_PATH"] = Path.Combine(Repo, "src", "Assets");
-		for (int i = 0; i + 1 < env.Length; i += 2) psi.Environment[env[i]] = env[i + 1];
-		using (Process p = Process.Start(psi))
+		using (Session host = new Session(device, platform, runtime, serverUrl, env))
 		{
-			p.StandardInput.Write(script);
-			p.StandardInput.Close();
-			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
-			string output = p.StandardOutput.ReadToEnd();
-			Assert.True(p.WaitForExit(120000), "host did not end");
-			return output + err.Result;
+			host.Send(script);
+			return host.Finish();
+		}
+	}
+
+	/// <summary>A running host that takes commands as the test goes.</summary>
+	public class Session : IDisposable
+	{
+		readonly Process _process;
+		readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
+
+		public Session(string device = null, string platform = "PLATFORM_DRGNCR_AND", string runtime = "Android", string serverUrl = null, params string[] env)
+		{
+			ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + platform + " " + runtime);
+			psi.RedirectStandardInput = true;
+			psi.RedirectStandardOutput = true;
+			psi.RedirectStandardError = true;
+			psi.WorkingDirectory = Repo;
+			psi.Environment["GAME_SERVER_URL"] = serverUrl ?? "http://127.0.0.1:" + Port;
+			psi.Environment["UNITY_PERSISTENT_DATA_PATH"] = device ?? NewDevice();
+			psi.Environment["UNITY_DATA_PATH"] = Path.Combine(Repo, "src", "Assets");
+			for (int i = 0; i + 1 < env.Length; i += 2) psi.Environment[env[i]] = env[i + 1];
+			_process = Process.Start(psi);
+			_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_output) _output.Append(e.Data).Append('\n'); };
+			_process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (_output) _output.Append(e.Data).Append('\n'); };
+			_process.BeginOutputReadLine();
+			_process.BeginErrorReadLine();
+		}
+
+		public void Send(string commands)
+		{
+			_process.StandardInput.Write(commands);
+			_process.StandardInput.Flush();
+		}
+
+		/// <summary>Waits until the host has printed the text (a screen's end, say) count times.</summary>
+		public void WaitFor(string text, int count = 1)
+		{
+			for (int i = 0; i < 1200; i++)
+			{
+				lock (_output)
+					if (System.Text.RegularExpressions.Regex.Matches(_output.ToString(), System.Text.RegularExpressions.Regex.Escape(text)).Count >= count) return;
+				System.Threading.Thread.Sleep(100);
+			}
+			throw new TimeoutException("host never printed " + text);
+		}
+
+		/// <summary>Ends the input, waits for the host to quit and gives back all it printed.</summary>
+		public string Finish()
+		{
+			_process.StandardInput.Close();
+			Assert.True(_process.WaitForExit(120000), "host did not end");
+			_process.WaitForExit();
+			lock (_output) return _output.ToString();
+		}
+
+		public void Dispose()
+		{
+			if (!_process.HasExited) _process.Kill();
+			_process.Dispose();
 		}
 	}
 

@@ -146,6 +146,7 @@ public static class Host
 		case "untouch": SendTouch(TouchPhase.Ended, Point(xy)); break;
 		case "type": string[] f = arg.Split(new[] { ' ' }, 2); Target(f[0]).GetComponent<UIInput>().value = f.Length > 1 ? f[1] : ""; Frames(1); break;
 		case "focus": EngineHost.Focus(arg != "lost"); Frames(1); break;
+		case "message": string[] m = arg.Split(new[] { ' ' }, 3); Target(m[0]).SendMessage(m[1], m.Length > 2 ? m[2] : ""); Frames(1); break;
 		case "screen": PrintScreen(output); break;
 		case "quit": EngineHost.Quit(); break;
 		default: output.WriteLine("host: unknown command " + w[0]); break;
