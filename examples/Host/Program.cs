@@ -62,16 +62,35 @@ public static class Host
 			Add("UIRoot", null, typeof(UIRoot));
 			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource));
 			Add("StateManager", null, typeof(StateManager), typeof(AudioSource));
-			Add("MainUIManager", null, typeof(MainUIManager));
+			MainUIManager menu = Add("MainUIManager", null, typeof(MainUIManager)).GetComponent<MainUIManager>();
+			// Hidden in the scene until the code opens them.
+			foreach (GameObject hidden in new[] { menu.MainUI.go_languagePopup, menu.MainUI.go_optionPopup, menu.HowtoUI.pn_howto.gameObject,
+				menu.MainUI.tex_loadingLogo2.gameObject, menu.MainUI.tex_loadingLogo3.gameObject, menu.MainUI.spr_touchProhibition })
+				hidden.SetActive(false);
 			break;
 		case "GameMain":
 			Add("UIRoot", null, typeof(UIRoot));
 			Add("ModeImage", null).AddComponent<UISprite>();
 			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource), typeof(CameraControl));
 			Add("Player", "Player", typeof(PlayerControl));
-			GameUIManager ui = Add("gameUI", "gameUI", typeof(GameUIManager)).GetComponent<GameUIManager>();
-			ui.gameUI.go_navigation.AddComponent<RunNavigation>();
+			// GameCtrl starts first: GameUIManager's loading bar asks it at once whether the map is loaded.
 			Add("GameCtrl", null, typeof(GameCtrl));
+			GameUIManager.GameUIBinder g = Add("gameUI", "gameUI", typeof(GameUIManager)).GetComponent<GameUIManager>().gameUI;
+			g.go_navigation.AddComponent<RunNavigation>();
+			// As the scene holds them: the pause group switched off under go_pause (pause turns it on), the
+			// continue popup with its video prompt and the result panel hidden, the pre-run item button and
+			// the stunt gauge hidden until the code shows them.
+			Group(g.go_pause, g.spr_pauseBack, g.lb_pause, g.lb_pauseDiscription, g.btn_play);
+			Group(g.go_continueUnityAd, g.btn_continueUnityAd, g.btn_continueCancel, g.lb_continueUnityAd);
+			Group(g.go_continuePlay, g.btn_continue, g.btn_continueClose, g.spr_continueBar, g.spr_continueBarEffect, g.lb_continueDesc, g.lb_continueheart, g.go_continueUnityAd);
+			Group(g.go_result, g.spr_clear, g.spr_fail, g.tex_resultBack, g.spr_mode, g.lb_resultStep, g.lb_resultScore, g.lb_starScore, g.lb_flagScore,
+				g.spr_starL, g.spr_starM, g.spr_starR, g.spr_newRecord, g.btn_share, g.btn_rank, g.btn_btn_retryAndNext, g.btn_unityAd, g.lb_heartRewardCount, g.go_clearEffect);
+			foreach (UIWidget off in new UIWidget[] { g.spr_pauseBack, g.lb_pause, g.lb_pauseDiscription, g.btn_play, g.btn_home, g.btn_btn_retryAndNext,
+				g.spr_shareCharacter, g.spr_shareLogo, g.spr_shareText, g.spr_shareBorderLeft, g.spr_shareBorderRight })
+				off.enabled = false;
+			foreach (GameObject hidden in new[] { g.go_continuePlay, g.go_continueUnityAd, g.go_result, g.spr_newRecord.gameObject, g.btn_share.gameObject,
+				g.btn_rank.gameObject, g.tex_resultBack.gameObject, g.go_clearEffect, g.btn_item, g.spr_itemIcon.gameObject, g.go_rotate })
+				hidden.SetActive(false);
 			break;
 		case "MapTool":
 			Add("UIRoot", null, typeof(UIRoot));
@@ -80,11 +99,26 @@ public static class Host
 			new GameObject("marker").AddComponent<MeshRenderer>().transform.parent = target.transform;
 			Add("ToolCtrl", null, typeof(MapTool));
 			Add("MTPage_Load", null, typeof(MTPage_Load));
-			Add("MTPage_StageChoice", null, typeof(MTPage_StageChoice));
+			MTPage_StageChoice choice = Add("MTPage_StageChoice", null, typeof(MTPage_StageChoice)).GetComponent<MTPage_StageChoice>();
+			// The theme and stage labels are those of the page's two input fields.
+			choice.txt_theme.gameObject.AddComponent<UIInput>().label = choice.txt_theme;
+			choice.txt_stage.gameObject.AddComponent<UIInput>().label = choice.txt_stage;
 			Add("MTPage_MapView", null, typeof(MTPage_MapView));
-			Add("MTPage_Editor", null, typeof(MTPage_Editor));
+			MTPage_Editor editor = Add("MTPage_Editor", null, typeof(MTPage_Editor)).GetComponent<MTPage_Editor>();
+			editor.list_Data = Add("list_Data", null, typeof(UIPopupListScroll)).GetComponent<UIPopupListScroll>();
+			editor.list_Data.transform.parent = editor.transform;
+			// The count, arc and curve fields start at 0 (the editor parses them even when hidden).
+			foreach (UIInput field in new[] { editor.txt_count, editor.txt_arc, editor.txt_curve }) field.value = "0";
+			// The stage build runs its coroutines on GameCtrl; the tool's scene holds one, switched off.
+			Add("GameCtrl", null, typeof(GameCtrl)).GetComponent<GameCtrl>().enabled = false;
 			break;
 		}
+	}
+
+	static void Group(GameObject parent, params object[] members)
+	{
+		foreach (object m in members)
+			(m as GameObject ?? ((Component)m).gameObject).transform.parent = parent.transform;
 	}
 
 	public static void Frames(int n)
@@ -145,12 +179,29 @@ public static class Host
 		case "drag": SendTouch(TouchPhase.Moved, Point(xy)); break;
 		case "untouch": SendTouch(TouchPhase.Ended, Point(xy)); break;
 		case "type": string[] f = arg.Split(new[] { ' ' }, 2); Target(f[0]).GetComponent<UIInput>().value = f.Length > 1 ? f[1] : ""; Frames(1); break;
+		case "set": string[] v = arg.Split(new[] { ' ' }, 2); SetValue(Target(v[0]), v.Length > 1 ? v[1] : ""); Frames(1); break;
 		case "focus": EngineHost.Focus(arg != "lost"); Frames(1); break;
 		case "message": string[] m = arg.Split(new[] { ' ' }, 3); Target(m[0]).SendMessage(m[1], m.Length > 2 ? m[2] : ""); Frames(1); break;
 		case "screen": PrintScreen(output); break;
 		case "quit": EngineHost.Quit(); break;
 		default: output.WriteLine("host: unknown command " + w[0]); break;
 		}
+	}
+
+	/// <summary>Picks a popup list item, moves a slider or bar, ticks a check box or fills a field, as a player would.</summary>
+	static void SetValue(GameObject go, string value)
+	{
+		if (go.GetComponent<UIPopupList>() != null) go.GetComponent<UIPopupList>().value = value;
+		else if (go.GetComponent<UIProgressBar>() != null) go.GetComponent<UIProgressBar>().value = float.Parse(value, CultureInfo.InvariantCulture);
+		else if (go.GetComponent<UIToggle>() != null) go.GetComponent<UIToggle>().value = bool.Parse(value);
+		else go.GetComponent<UIInput>().value = value;
+	}
+
+	static string SpriteShown(UISprite s)
+	{
+		string fill = s.fillAmount < 1 ? "fill " + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "";
+		if (string.IsNullOrEmpty(s.spriteName)) return fill == "" ? null : "sprite: " + fill;
+		return "sprite: " + s.spriteName + (fill == "" ? "" : " " + fill);
 	}
 
 	static KeyCode Key(string name)
@@ -165,7 +216,8 @@ public static class Host
 		return go;
 	}
 
-	/// <summary>Prints the active, enabled widgets: label texts, sprite and texture names, by object path.</summary>
+	/// <summary>Prints the active, enabled widgets: label texts, sprite and texture names (and how full a partly filled
+	/// sprite is, e.g. a progress bar), by object path.</summary>
 	public static void PrintScreen(TextWriter output)
 	{
 		output.WriteLine("--- screen: " + Application.loadedLevelName);
@@ -176,7 +228,7 @@ public static class Host
 			{
 				if (!w.enabled) continue;
 				string shown = w is UILabel ? "label: " + ((UILabel)w).text
-					: w is UISprite && !string.IsNullOrEmpty(((UISprite)w).spriteName) ? "sprite: " + ((UISprite)w).spriteName
+					: w is UISprite ? SpriteShown((UISprite)w)
 					: w is UITexture && ((UITexture)w).mainTexture != null ? "texture: " + ((UITexture)w).mainTexture.name : null;
 				if (shown != null && shown != "label: ") output.WriteLine(EngineHost.PathOf(go) + " " + shown);
 			}

@@ -75,7 +75,7 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		float v = Mathf.Clamp01(factor);
-		if (animationCurve != null) v = animationCurve.Evaluate(v);
+		if (animationCurve != null && animationCurve.keys.Length > 0) v = animationCurve.Evaluate(v);
 		OnUpdate(v, isFinished);
 	}
 
