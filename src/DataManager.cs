@@ -224,7 +224,7 @@ public class DataManager
 	}
 
 	/// <summary>
-	/// Gives n hearts (rewards, push links); a negative n takes them.
+	/// Gives n hearts (rewards, push links) here and on the server; a negative n takes them.
 	/// </summary>
 	public void addHeart(string reason, int n)
 	{
@@ -232,6 +232,8 @@ public class DataManager
 		_heart += n;
 		if (_heart < 0) _heart = 0;
 		timeUpdate(0f);
+		// The server keeps the count too: a negative use gives the hearts there.
+		WWWHelper.getinstance.useHeart(user_id, -n, (int)GameConf.selectMode);
 	}
 
 	/// <summary>

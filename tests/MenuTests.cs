@@ -202,7 +202,7 @@ public class MenuTests
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.dragonicarun", output);
 		Assert.Contains("MessageLabel label: Not enough hearts. Get free hearts?", s[1]);
 		Assert.True(At(output, s[1]) < At(output, "CreatePlacement(FreeHeart)"));
-		Assert.DoesNotContain("service/UseHeart", output);
+		Assert.DoesNotContain("--- screen: GameMain", output);
 	}
 
 	[Fact]

@@ -150,7 +150,8 @@ public static class GameServerHost
                     Player pl = Refill(id);
                     int count = (int)Num(req, "count");
                     // Not enough hearts: the count stays as it is and the game sees it did not go down.
-                    if (count > 0 && count <= pl.Count)
+                    // A negative count gives hearts (DataManager.addHeart).
+                    if (count <= pl.Count)
                     {
                         if (pl.Count >= MaxHearts && pl.Count - count < MaxHearts) pl.UpdateMs = NowMs();
                         pl.Count -= count;
