@@ -543,9 +543,8 @@ public class GameConf:UnityEngine.Object
 
     public static int getPlayTime()
     {
-        // After gameEnd, the frozen seconds are returned. If a finished run lasted 0 s, the live
-        // branch runs instead and measures from DateTime.MinValue.
-        if (_playTime == System.DateTime.MinValue && _playSec > 0)
+        // After gameEnd, the frozen seconds are returned (0 for a run under half a second).
+        if (_playTime == System.DateTime.MinValue && _playSec >= 0)
         {
             return _playSec;
         }

@@ -622,7 +622,7 @@ public class GameUIManager : MonoBehaviour
 		StateManager.getinstance.ShowADMob(false, false);
 		
 		_mode = (GameMode)GameCtrl.getinstance.GetThemeNum();
-		if (_mode == GameMode.None)
+		if (_mode == GameMode.Practice)
 		{
 			gameUI.spr_mode.spriteName = "popup_result_mode_00practice";
 		}
@@ -899,7 +899,7 @@ public class GameUIManager : MonoBehaviour
 			{
 				_popup.DestroyPopUp();
 			}
-			else if (gameMode == GameMode.None)
+			else if (gameMode == GameMode.Practice)
 			{
 				_popup = StateManager.getinstance.CreateMessagePopup(
 					StateManager.getinstance.getLanguageManger.GetText(1035), 
@@ -970,7 +970,7 @@ public class GameUIManager : MonoBehaviour
 			EncryptedPlayerPrefs.SetInt("data_admobCount", failCount);
 		}
 		bool isShowUnityAd = false;
-		if (gameMode != GameMode.None)
+		if (gameMode != GameMode.Practice)
 		{
 			// The counter is stored as data_failCount but goes up on every non-practice result.
 			// After uadMinCount results the ad button shows with chance uadProbability percent;
@@ -1003,7 +1003,7 @@ public class GameUIManager : MonoBehaviour
 		if (gameMode == GameMode.Crazy)
 		{
 			setResultButton(!_isFail, isShowUnityAd, true);
-		}else if (gameMode != GameMode.None)
+		}else if (gameMode != GameMode.Practice)
 		{
 			setResultButton(!_isFail, isShowUnityAd, false);
 		}

@@ -508,8 +508,8 @@ public class MTPage_Editor : MapToolPage
         if(list_Data.data == null) return;
         int idx = (int)list_Data.data;
         _mt.getList_obj.removeObjectInfoAt(idx);
-        setData();
         _mt.objReFresh();
+        setData();
     }
 
     private void resetData_Listener()

@@ -283,7 +283,7 @@ public class MapTool : MonoBehaviour {
 			
 			MapManager.LoadStage(GameConf.theme, GameConf.stage);
 
-			if(!MapManager.IsMap) return;
+			if(MapManager.GetPathList.Length < 1) return;
 			GameConf.path = MapManager.GetPathList;
 
 			itemDrawble = new ItemDraw(GameConf.path);

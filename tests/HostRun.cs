@@ -81,7 +81,10 @@ public static class HostRun
 			psi.RedirectStandardError = true;
 			psi.WorkingDirectory = Repo;
 			psi.Environment["GAME_SERVER_URL"] = serverUrl ?? "http://127.0.0.1:" + Port;
-			psi.Environment["UNITY_PERSISTENT_DATA_PATH"] = device ?? NewDevice();
+			device = device ?? NewDevice();
+			psi.Environment["UNITY_PERSISTENT_DATA_PATH"] = device;
+			// Each device signs in as its own player, so the server's hearts start at 5 for it.
+			psi.Environment["SOCIAL_USER_ID"] = Path.GetFileName(device);
 			psi.Environment["UNITY_DATA_PATH"] = Path.Combine(Repo, "src", "Assets");
 			for (int i = 0; i + 1 < env.Length; i += 2) psi.Environment[env[i]] = env[i + 1];
 			_process = Process.Start(psi);

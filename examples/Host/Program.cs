@@ -72,7 +72,8 @@ public static class Host
 			Add("UIRoot", null, typeof(UIRoot));
 			Add("ModeImage", null).AddComponent<UISprite>();
 			Add("Main Camera", "MainCamera", typeof(Camera), typeof(AudioSource), typeof(CameraControl));
-			Add("Player", "Player", typeof(PlayerControl));
+			// The runner's body: the pickups fly to its collider, a fall switches its rigidbody.
+			Add("Player", "Player", typeof(Rigidbody), typeof(SphereCollider), typeof(PlayerControl));
 			// GameCtrl starts first: GameUIManager's loading bar asks it at once whether the map is loaded.
 			Add("GameCtrl", null, typeof(GameCtrl));
 			GameUIManager.GameUIBinder g = Add("gameUI", "gameUI", typeof(GameUIManager)).GetComponent<GameUIManager>().gameUI;
@@ -107,8 +108,11 @@ public static class Host
 			MTPage_Editor editor = Add("MTPage_Editor", null, typeof(MTPage_Editor)).GetComponent<MTPage_Editor>();
 			editor.list_Data = Add("list_Data", null, typeof(UIPopupListScroll)).GetComponent<UIPopupListScroll>();
 			editor.list_Data.transform.parent = editor.transform;
-			// The count, arc and curve fields start at 0 (the editor parses them even when hidden).
+			// The order label starts at its prompt; the count, arc and curve fields at 0 (parsed even when hidden).
+			editor.txt_addList.text = "Item Order";
 			foreach (UIInput field in new[] { editor.txt_count, editor.txt_arc, editor.txt_curve }) field.value = "0";
+			// The four filter boxes start ticked, as the list's filter starts with all four words.
+			foreach (UIToggle box in new[] { editor.chk_Star, editor.chk_Item, editor.chk_Monster, editor.chk_Obs }) box.value = true;
 			// The stage build runs its coroutines on GameCtrl; the tool's scene holds one, switched off.
 			Add("GameCtrl", null, typeof(GameCtrl)).GetComponent<GameCtrl>().enabled = false;
 			break;
@@ -191,10 +195,18 @@ public static class Host
 	/// <summary>Picks a popup list item, moves a slider or bar, ticks a check box or fills a field, as a player would.</summary>
 	static void SetValue(GameObject go, string value)
 	{
-		if (go.GetComponent<UIPopupList>() != null) go.GetComponent<UIPopupList>().value = value;
-		else if (go.GetComponent<UIProgressBar>() != null) go.GetComponent<UIProgressBar>().value = float.Parse(value, CultureInfo.InvariantCulture);
-		else if (go.GetComponent<UIToggle>() != null) go.GetComponent<UIToggle>().value = bool.Parse(value);
-		else go.GetComponent<UIInput>().value = value;
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			if (c is UIPopupList list) list.value = value;
+			else if (c is UIProgressBar bar) bar.value = float.Parse(value, CultureInfo.InvariantCulture);
+			else if (c is UIToggle toggle) toggle.value = bool.Parse(value);
+			else if (c is UIInput input) input.value = value;
+		}
+	}
+
+	static string Shown(Vector3 v)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", v.x, v.y, v.z);
 	}
 
 	static string SpriteShown(UISprite s)
@@ -233,6 +245,10 @@ public static class Host
 				if (shown != null && shown != "label: ") output.WriteLine(EngineHost.PathOf(go) + " " + shown);
 			}
 		}
+		// The run's 3D view, which has no widgets: where its camera stands and how it is turned (roll follows steering).
+		Camera cam = Camera.main;
+		if (cam != null && cam.GetComponent<CameraControl>() != null)
+			output.WriteLine(EngineHost.PathOf(cam.gameObject) + " camera: position " + Shown(cam.transform.position) + " rotation " + Shown(cam.transform.eulerAngles));
 		output.WriteLine("---");
 	}
 }

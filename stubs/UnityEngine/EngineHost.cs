@@ -54,6 +54,9 @@ namespace UnityEngine
 
 		public static void Step(float dt)
 		{
+			// A load asked for by the host's input between frames is done as at the end of that frame, before the
+			// next one runs (so a reply waited for with it comes after it, as in the engine).
+			if (pendingLoad != null) LoadScene(pendingLoad);
 			Time.Advance(dt);
 			Input.NextFrame();
 			foreach (var b in behaviours.ToArray())
@@ -194,7 +197,10 @@ namespace UnityEngine
 
 		internal static void QueueDestroy(Object o, float t)
 		{
-			if (!pendingDestroy.Exists(p => ReferenceEquals(p.obj, o))) pendingDestroy.Add((o, Time.timeD + t));
+			// A second request for the same object keeps the earlier time (Destroy(x) after Destroy(x, 12) is now).
+			int i = pendingDestroy.FindIndex(p => ReferenceEquals(p.obj, o));
+			if (i < 0) pendingDestroy.Add((o, Time.timeD + t));
+			else if (Time.timeD + t < pendingDestroy[i].at) pendingDestroy[i] = (o, Time.timeD + t);
 		}
 		internal static void DestroyNow(Object o)
 		{

@@ -115,7 +115,11 @@ namespace UnityEngine
 			if (conjure && placeholder && Conjurable(t))
 			{
 				var ct = EngineHost.Concrete(t);
-				if (ct != null) return AddComponent(ct);
+				if (ct == null) return null;
+				var made = AddComponent(ct);
+				// The missing art's animation: blank clips for the clip indexes the game plays (0-11).
+				if (made is Animation a) for (int i = 0; i < 12; i++) a.AddClip(new AnimationClip { name = "clip" + i }, "clip" + i);
+				return made;
 			}
 			return null;
 		}
