@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Xunit;
@@ -126,6 +127,12 @@ public static class HostRun
 			if (!_process.HasExited) _process.Kill();
 			_process.Dispose();
 		}
+	}
+
+	/// <summary>Every screen print of an output, in order.</summary>
+	public static string[] Screens(string output)
+	{
+		return System.Text.RegularExpressions.Regex.Matches(output, @"--- screen:.*?\n---\n", System.Text.RegularExpressions.RegexOptions.Singleline).Select(m => m.Value).ToArray();
 	}
 
 	/// <summary>The last screen print of an output.</summary>

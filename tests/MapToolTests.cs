@@ -66,11 +66,6 @@ public class MapToolTests : IDisposable
 		return JsonReader.Deserialize<List_Object>(PUtil.Decrypt(File.ReadAllText(SetFile(source, theme)).Trim(), GameConf.privateKey));
 	}
 
-	static string[] Screens(string output)
-	{
-		return Regex.Matches(output, @"--- screen:.*?\n---\n", RegexOptions.Singleline).Select(m => m.Value).ToArray();
-	}
-
 	/// <summary>Waits out page 0's download, then loads theme's stage 0 on page 1.</summary>
 	static string Load(int theme)
 	{
@@ -90,7 +85,7 @@ public class MapToolTests : IDisposable
 	[Fact]
 	public void StageChoiceSaysWhenTheLocalFileIsMissingAndWithTheToggleReadsTheBundle()
 	{
-		string[] s = Screens(Tool(Load(1) + "click btn_showEdit\nscreen\nset MTPage_StageChoice/chk_loadType true\nclick btn_mapLoad\nclick btn_showEdit\nscreen\n", OwnSource()));
+		string[] s = HostRun.Screens(Tool(Load(1) + "click btn_showEdit\nscreen\nset MTPage_StageChoice/chk_loadType true\nclick btn_mapLoad\nclick btn_showEdit\nscreen\n", OwnSource()));
 		Assert.Contains("ToolCtrl/txt_state label: Not Find Local ItemSet File", s[0]);
 		Assert.DoesNotContain("txt_objList", s[0]);
 		Assert.Contains("Monster 1 : 1", s[1]);
@@ -139,7 +134,7 @@ public class MapToolTests : IDisposable
 	[Fact]
 	public void EditorDataListShowsTheTickedKindsAndDeletesThePickedGroup()
 	{
-		string[] s = Screens(Tool(Load(1) + "click btn_showEdit\nclick chk_Item\nclick chk_Obs\nclick list_Data\nscreen\n" +
+		string[] s = HostRun.Screens(Tool(Load(1) + "click btn_showEdit\nclick chk_Item\nclick chk_Obs\nclick list_Data\nscreen\n" +
 			"set list_Data [ 3 ]  MONSTER_1\nclick btn_Delete\nscreen\n", HostRun.Source));
 		Assert.Equal(new[] { "[ 1 ]  STAR_GOLD", "[ 3 ]  MONSTER_1" }, Regex.Matches(s[0], @"Drop-down List/Label label: (.*)").Select(m => m.Groups[1].Value));
 		Assert.Contains("txt_addList label: MONSTER_1", s[1]);
@@ -150,7 +145,7 @@ public class MapToolTests : IDisposable
 	[Fact]
 	public void EditorResetAsksFirstAfterAnEditThenNKeepsAndYClearsTheLayout()
 	{
-		string[] s = Screens(Tool(Load(1) + "click btn_showEdit\nset list_Object Star Gold\nset list_Align CENTER\ntype txt_count 1\nclick btn_Apply\n" +
+		string[] s = HostRun.Screens(Tool(Load(1) + "click btn_showEdit\nset list_Object Star Gold\nset list_Align CENTER\ntype txt_count 1\nclick btn_Apply\n" +
 			"click btn_ResetData\nscreen\nkey N\nscreen\nclick btn_ResetData\nkey Y\nscreen\n", HostRun.Source));
 		Assert.Contains("txt_state label: Don't Data Save! Countinue (Y/N)", s[0]);
 		Assert.DoesNotContain("txt_state", s[1]);

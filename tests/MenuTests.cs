@@ -38,11 +38,6 @@ public class MenuTests
 		public string Prefs { get { return File.ReadAllText(Path.Combine(Device, "PlayerPrefs.txt")); } }
 	}
 
-	static string[] Screens(string output)
-	{
-		return Regex.Matches(output, @"--- screen:.*?\n---\n", RegexOptions.Singleline).Select(m => m.Value).ToArray();
-	}
-
 	static int At(string output, string text)
 	{
 		int at = output.IndexOf(text, StringComparison.Ordinal);
@@ -58,7 +53,7 @@ public class MenuTests
 		Player p = new Player();
 		p.Play(Ready + "click btn_play\nwait 1\n");
 		string output = p.Play("wait 3\nscreen\nwait 2\nscreen\nwait 2\nscreen\nwait 25\nscreen\n");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("lb_heartCount label: 4", s[0]);
 		Assert.Matches(@"lb_heartTime label: \(9:[0-5]\d\)", s[0]);
 		Assert.DoesNotContain("lb_free", s[0]);
@@ -80,7 +75,7 @@ public class MenuTests
 	[Fact]
 	public void APushOrDeepLinkAddsItsHearts()
 	{
-		string[] s = Screens(new Player().Play(Ready
+		string[] s = HostRun.Screens(new Player().Play(Ready
 			+ "message StateManager onReceiveJava EVENT/PUSH/HEART/3\nscreen\n"
 			+ "message StateManager onReceiveiOS EVENT/PUSH/HEART/2\nframes 1\nscreen\n"));
 		Assert.Contains("lb_heartCount label: 8", s[0]);
@@ -126,7 +121,7 @@ public class MenuTests
 	[Fact]
 	public void TheGuideTurnsPagesByButtonsAndSwipesAndCloses()
 	{
-		string[] s = Screens(new Player().Play(Ready + "click btn_howto\nwait 2\nscreen\n"
+		string[] s = HostRun.Screens(new Player().Play(Ready + "click btn_howto\nwait 2\nscreen\n"
 			+ "click btn_Scroll1\nwait 2\nscreen\n"
 			+ "touch 500 300\ndrag 600 300\nuntouch 600 300\nwait 2\nscreen\n"
 			+ "touch 600 300\ndrag 500 300\nuntouch 500 300\nwait 2\nscreen\n"
@@ -148,7 +143,7 @@ public class MenuTests
 	[Fact]
 	public void ModeSelectMovesByButtonsAndSwipesAndShowsTheBestScoreAndPlaySprites()
 	{
-		string[] s = Screens(new Player("data_bestScore", "i:1234567").Play(Ready + "screen\n"
+		string[] s = HostRun.Screens(new Player("data_bestScore", "i:1234567").Play(Ready + "screen\n"
 			+ "touch 800 300\ndrag 700 300\nuntouch 700 300\nwait 1\nscreen\n"
 			+ "click btn_ModeLeft\nwait 1\nscreen\n"
 			+ "touch 700 300\ndrag 800 300\nuntouch 800 300\nwait 1\nscreen\n"));
@@ -163,7 +158,7 @@ public class MenuTests
 	[Fact]
 	public void PreRunItemsCostTenOrFifteenHeartsOneAtATime()
 	{
-		string[] s = Screens(new Player().Play(Ready + "click btn_easyShield\nscreen\nclick CancelButton\n"
+		string[] s = HostRun.Screens(new Player().Play(Ready + "click btn_easyShield\nscreen\nclick CancelButton\n"
 			+ "message StateManager onReceiveJava EVENT/PUSH/HEART/10\n"
 			+ "click btn_easyShield\nscreen\nclick btn_easyDragon\nscreen\nclick btn_easyDragon\nscreen\n"));
 		Assert.Contains("MessageLabel label: Not enough hearts. Get free hearts?", s[0]);
@@ -197,7 +192,7 @@ public class MenuTests
 		string output = new Player().Play(Ready + "message StateManager onReceiveJava EVENT/PUSH/HEART/5\n"
 			+ "click btn_easyShield\nclick btn_play\nscreen\nclick ConfirmButton\n"
 			+ "click btn_play\nscreen\nclick ConfirmButton\n");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("MessageLabel label: Enjoying the game? Write a review and get free hearts?", s[0]);
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.dragonicarun", output);
 		Assert.Contains("MessageLabel label: Not enough hearts. Get free hearts?", s[1]);
@@ -209,7 +204,7 @@ public class MenuTests
 	public void TheBackKeyClosesTheOpenLayerElseAsksToQuitWithTheAdvert()
 	{
 		string output = new Player().Play(Ready + "click btn_option\nkey Escape\nscreen\nkey Escape\nscreen\nclick ConfirmButton\nscreen\n");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Equal(2, s.Length); // Yes quit before the last screen
 		Assert.DoesNotContain("MessagePopup", s[0]);
 		Assert.Contains("MessageLabel label: Quit DRAGONICA RUNNER?", s[1]);
@@ -238,7 +233,7 @@ public class MenuTests
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER_VERSION", null);
 		}
-		Assert.Single(Screens(output));
+		Assert.Single(HostRun.Screens(output));
 		Assert.Contains("MessageLabel label: A new version is available. Update now?", HostRun.LastScreen(output));
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.dragonicarun", output);
 		Assert.DoesNotContain("AssetBundle load complete", output);
@@ -263,7 +258,7 @@ public class MenuTests
 		// 14 hearts: the shield (10) can be taken, the dragon (15) cannot; 14 covers the run's 11.
 		string output = new Player().Play(Ready + "message StateManager onReceiveJava EVENT/PUSH/HEART/9\n"
 			+ "click btn_easyShield\nclick btn_easyDragon\nscreen\nclick CancelButton\nclick btn_play\nwait 2\n");
-		string screen = Screens(output)[0];
+		string screen = HostRun.Screens(output)[0];
 		Assert.Contains("lb_useHeartCount label: -11", screen);
 		Assert.Contains("MessageLabel label: Not enough hearts. Get free hearts?", screen);
 		Assert.Contains("\"stage\":1,\"count\":1", output);
@@ -277,7 +272,7 @@ public class MenuTests
 		Player p = new Player("data_star_1_0", "i:1", "data_stage_num", "i:5", "data_clearStep", "i:2");
 		string output = p.Play(Ready + "click btn_stepRight\nwait 1\nscreen\nclick btn_ModeRight\nwait 1\nclick btn_play\nscreen\n"
 			+ "click CancelButton\nclick btn_stepLeft\nwait 1\nclick btn_play\nwait 2\n");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("lb_step2 label: STEP 2", s[0]);
 		Assert.Contains("btn_play sprite: btn_play_2\n", s[1]);
 		Assert.Contains("MessageLabel label: This mode is locked. Clear the previous mode first.", s[1]);
@@ -290,14 +285,14 @@ public class MenuTests
 		// Every mode open: the scroll ends on Crazy; right wraps to Practice, left back to Crazy.
 		Player p = new Player("data_star_1_0", "i:1", "data_star_2_0", "i:1", "data_star_3_0", "i:1", "data_star_4_0", "i:1", "data_stage_num", "i:4");
 		string output = p.Play(Ready + "click btn_ModeRight\nwait 1\nscreen\nclick btn_ModeLeft\nwait 1\nclick btn_play\nwait 2\n");
-		Assert.Contains("btn_play sprite: btn_play_practice", Screens(output)[0]);
+		Assert.Contains("btn_play sprite: btn_play_practice", HostRun.Screens(output)[0]);
 		Assert.Contains("\"stage\":5,\"count\":1", output);
 	}
 
 	[Fact]
 	public void TheSavedLanguageStartsAndSwitchingBackToEnglishDropsThePack()
 	{
-		string[] s = Screens(new Player("data_opt_country", "i:1").Play(Ready + "screen\n"
+		string[] s = HostRun.Screens(new Player("data_opt_country", "i:1").Play(Ready + "screen\n"
 			+ "click btn_optionGroupOpen\nwait 1\nclick btn_language\nclick btn_language0\nclick btn_languageClose\nwait 2\nscreen\n"));
 		Assert.Contains("lb_optionTitle label: 옵션", s[0]);
 		Assert.Contains("tex_scroll1 texture: howto_page1", s[0]);

@@ -28,11 +28,6 @@ public class RunTests : IDisposable
 		return output;
 	}
 
-	static string[] Screens(string output)
-	{
-		return Regex.Matches(output, @"--- screen:.*?\n---\n", RegexOptions.Singleline).Select(m => m.Value).ToArray();
-	}
-
 	/// <summary>The run camera's position and rotation (x, y, z, rx, ry, rz) on a screen.</summary>
 	static float[] Cam(string screen)
 	{
@@ -52,7 +47,7 @@ public class RunTests : IDisposable
 	[Fact]
 	public void PlayLoadsTheStageCountsDownAndRunsToThePathsEnd()
 	{
-		string[] s = Screens(Play(ToEasy + "click btn_play\nwait 1\nscreen\nwait 4\nscreen\nwait 5\nscreen\nwait 20\nscreen\nwait 2\nscreen\n"));
+		string[] s = HostRun.Screens(Play(ToEasy + "click btn_play\nwait 1\nscreen\nwait 4\nscreen\nwait 5\nscreen\nwait 20\nscreen\nwait 2\nscreen\n"));
 		Assert.Contains("spr_loadingBar sprite: fill", s[0]);
 		Assert.Contains("play_ready_count", s[1]);
 		Assert.Contains("lb_userName label: STEP 1  Easy", s[1]);
@@ -70,7 +65,7 @@ public class RunTests : IDisposable
 	[InlineData("WindowsEditor", "keydown LeftArrow\nwait 1\nkeyup LeftArrow\n", "keydown RightArrow\nwait 2\nkeyup RightArrow\n", "keydown Space\nwait 0.3\n")]
 	public void SteeringTurnsTheRunAroundTheTrackAndJumpLiftsIt(string runtime, string left, string right, string jump)
 	{
-		string[] s = Screens(Play(ToEasy + "click btn_play\nwait 12\nscreen\n" + left + "screen\n" + right + "screen\n" + jump + "screen\n", runtime));
+		string[] s = HostRun.Screens(Play(ToEasy + "click btn_play\nwait 12\nscreen\n" + left + "screen\n" + right + "screen\n" + jump + "screen\n", runtime));
 		Assert.Equal(0f, Roll(s[0]), 0);
 		Assert.InRange(Roll(s[1]), -60f, -20f);
 		Assert.InRange(Roll(s[2]), 20f, 60f);
@@ -80,7 +75,7 @@ public class RunTests : IDisposable
 	[Fact]
 	public void PauseHoldsTheRunPlayCountsBackInAndHomeAsksWhilePaused()
 	{
-		string[] s = Screens(Play(HostRun.FirstPlay + "click CancelButton\nwait 10\npress btn_pause\nclick btn_home\nscreen\nclick ConfirmButton\nwait 4\n" +
+		string[] s = HostRun.Screens(Play(HostRun.FirstPlay + "click CancelButton\nwait 10\npress btn_pause\nclick btn_home\nscreen\nclick ConfirmButton\nwait 4\n" +
 			"click btn_play\nwait 12\npress btn_pause\nscreen\nwait 2\nscreen\nclick btn_play\nwait 1\nscreen\nwait 3\nscreen\n" +
 			"key Escape\nscreen\nkey Escape\nscreen\nclick ConfirmButton\nwait 3\nscreen\n"));
 		// Practice is free: its question (1035) does not speak of hearts; a paid run's (1011) does.
@@ -101,7 +96,7 @@ public class RunTests : IDisposable
 	[InlineData("btn_easyDragon", "items_dragon_112")]
 	public void ThePreRunItemStartsItsPowerWithItsCooltime(string pick, string icon)
 	{
-		string[] s = Screens(Play(ToEasy + PushHearts + "click " + pick + "\nclick btn_play\nwait 12\nscreen\nclick btn_item\nwait 1\nscreen\nwait 13\nscreen\n"));
+		string[] s = HostRun.Screens(Play(ToEasy + PushHearts + "click " + pick + "\nclick btn_play\nwait 12\nscreen\nclick btn_item\nwait 1\nscreen\nwait 13\nscreen\n"));
 		Assert.Contains("spr_itemIcon sprite: " + icon, s[0]);
 		Assert.DoesNotContain("spr_itemIcon", s[1]);
 		Assert.Contains("spr_cooltime1Item sprite: " + icon + " fill 0.9", s[1]);
@@ -114,7 +109,7 @@ public class RunTests : IDisposable
 		// No ray finds the fall here: the host sends the fall's end (PlayerControl.fallComplete) as the engine would.
 		string output = Play(ToEasy + "click btn_play\nwait 12\nmessage Player fallComplete\nwait 2.5\nscreen\nwait 8\nscreen\n" +
 			"click btn_btn_retryAndNext\nwait 1\nscreen\n");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.DoesNotContain("go_result", s[0]);
 		Assert.Contains("go_result/btn_btn_retryAndNext sprite: btn_replay_1", s[1]);
 		string score = Regex.Match(s[1], @"go_result/lb_resultScore label: (\d+)").Groups[1].Value;
