@@ -13,7 +13,10 @@ public class DataManagerTests
 
 	static DataManager Boot()
 	{
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", HostRun.NewDevice());
+		if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", HostRun.NewDevice());
+		EngineHost.Reset();
+		typeof(WWWHelper).GetField("s_ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		EngineHost.LogSink = line => { };
 		Host.Boot("PLATFORM_DRGNCR_AND", "Android");
 		Host.Frames(10);
