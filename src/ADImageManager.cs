@@ -8,8 +8,8 @@ using System.Collections;
 /// </summary>
 public class ADImageManager
 {
-	public const string AD_IMAGE_PATH = "AD/ad_image.png";
-	public const string AD_LINK_PATH = "AD/ad_link.txt";
+	private const string AD_IMAGE_PATH = "AD/ad_image.png";
+	private const string AD_LINK_PATH = "AD/ad_link.txt";
 
 	private ADImageInfo _adImageInfo = null;
 

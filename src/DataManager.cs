@@ -14,25 +14,24 @@ public class DataManager
 	/// <summary>
 	/// Seconds for one heart to refill. Hearts refill one at a time up to HEART_MAX.
 	/// </summary>
-	public const float HEART_CHARGE_TIME = 600f;
-	public const int HEART_MAX = 5;
+	private const float HEART_CHARGE_TIME = 600f;
+	private const int HEART_MAX = 5;
 
 	/// <summary>
 	/// Store ids for the leaderboards (one per stage, + "theme_stage") and the achievements
 	/// (+ index), set for each release like the ad unit ids.
 	/// </summary>
-	public const string LEADERBOARD_ID = "YOUR_LEADERBOARD_ID_";
-	public const string ACHIEVEMENT_ID = "YOUR_ACHIEVEMENT_ID_";
+	private const string LEADERBOARD_ID = "YOUR_LEADERBOARD_ID_";
+	private const string ACHIEVEMENT_ID = "YOUR_ACHIEVEMENT_ID_";
 
 	/// <summary>
-	/// Achievement index -> the counter key it grows and the count that unlocks it. Index 3 is the
-	/// dragon transform (achievStep3), index 4 the full turn (achievStep4).
+	/// Achievement index -> the counter key it grows and the count that unlocks it (set for each
+	/// release with the ids above). Index 3 is the dragon transform (achievStep3), index 4 the full
+	/// turn (achievStep4).
 	/// </summary>
 	private static readonly string[] ACV_KEYS = { null, GameConfig.DATA_ACV_COMPLETECOUNT, GameConfig.DATA_ACV_ADDSCORE,
 		GameConfig.DATA_ACV_TRANSCOUNT, GameConfig.DATA_ACV_ROTATECOUNT, GameConfig.DATA_ACV_USEHEARTCOUNT };
 	private static readonly float[] ACV_GOALS = { 0, 10, 100000, 10, 10, 100 };
-
-	private static DataManager s_listener = null;
 
 	private int _heart = 0;
 	private float _heartTime = HEART_CHARGE_TIME;
@@ -44,9 +43,6 @@ public class DataManager
 		// A first game is one before any sign-in; GameConf greets it once after signing in.
 		_firstGame = firstPlay;
 
-		// Only the newest instance answers the replies.
-		if (s_listener != null) WWWHelper.OnWWWRequest -= s_listener.onWWWRequest;
-		s_listener = this;
 		WWWHelper.OnWWWRequest += onWWWRequest;
 	}
 
@@ -257,9 +253,10 @@ public class DataManager
 			break;
 		case WWWHelper.RESPONSE_CODE_USEHEART:
 			setHeart(model.heart);
-			GameConf.playTicks = model.palyTicks;
 			if (_waitPlay)
 			{
+				// The run that starts now is known to the server by these ticks (PlayResult).
+				GameConf.playTicks = model.palyTicks;
 				_waitPlay = false;
 				StateManager.getinstance.onPresssStart();
 			}

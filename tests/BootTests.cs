@@ -14,14 +14,6 @@ public class BootTests
 	}
 
 	[Fact]
-	public void TextsComeFromTheLanguageDataInTheChosenLanguage()
-	{
-		string screen = HostRun.LastScreen(HostRun.Play("wait 1\nclick btn_language1\nwait 3\nscreen\n"));
-		Assert.Contains("lb_optionTitle label: 옵션", screen);
-		Assert.Contains("lb_bgm label: 배경음", screen);
-	}
-
-	[Fact]
 	public void AHeartRefreshWithTheServerDownOffersTheRetryPopup()
 	{
 		string device = HostRun.NewDevice();

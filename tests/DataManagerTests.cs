@@ -15,8 +15,7 @@ public class DataManagerTests
 	{
 		if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", HostRun.NewDevice());
-		EngineHost.Reset();
-		typeof(WWWHelper).GetField("s_ins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		HostRun.NewProcess();
 		EngineHost.LogSink = line => { };
 		Host.Boot("PLATFORM_DRGNCR_AND", "Android");
 		Host.Frames(10);

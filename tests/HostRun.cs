@@ -47,6 +47,18 @@ public static class HostRun
 		foreach (string d in Directory.GetDirectories(from)) CopyDir(d, Path.Combine(to, Path.GetFileName(d)));
 	}
 
+	/// <summary>
+	/// For the game booted in the test process again: the engine emptied, and the request helper
+	/// singleton and its listeners of the game before forgotten (the app starts once in a process).
+	/// </summary>
+	public static void NewProcess()
+	{
+		UnityEngine.EngineHost.Reset();
+		System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+		typeof(WWWHelper).GetField("s_ins", statics).SetValue(null, null);
+		typeof(WWWHelper).GetField("OnWWWRequest", statics).SetValue(null, null);
+	}
+
 	/// <summary>A fresh device: an empty folder for PlayerPrefs and the download cache.</summary>
 	public static string NewDevice()
 	{

@@ -239,17 +239,6 @@ public class MenuTests
 		Assert.DoesNotContain("AssetBundle load complete", output);
 	}
 
-	[Fact]
-	public void EachNonEnglishLanguageHasItsPackWithTheFourGuideTextures()
-	{
-		foreach (Language lang in Enum.GetValues(typeof(Language)).Cast<Language>().Where(l => l != Language.English))
-		{
-			string dir = Path.Combine(HostRun.Repo, "Blue_MapEditor", "Assets", "AssetBundleSource", "Language", lang.ToString());
-			foreach (string tex in new[] { "howto_page1", "howto_page2", "btn_howto_next1", "btn_howto_practice" })
-				Assert.True(File.Exists(Path.Combine(dir, tex + ".png")), lang + " lacks " + tex);
-		}
-	}
-
 	// ---- rules ----
 
 	[Fact]

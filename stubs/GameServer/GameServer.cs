@@ -15,18 +15,17 @@ using System.Threading;
 
 public static class GameServerHost
 {
-    public const int MaxHearts = 5;
+    const int MaxHearts = 5;
+    // One heart comes back every 600 s, as DataManager.HEART_CHARGE_TIME counts it.
+    const long HeartMs = 600 * 1000L;
     // The folders whose files make one bundle each, named after the folder.
     static readonly string[] FolderBundles = { "Collider", "Render", "Environment", "Texture" };
 
     class Player { public int Count = MaxHearts; public long UpdateMs; }
 
     static readonly Dictionary<string, Player> _players = new Dictionary<string, Player>();
-    static readonly List<string> _results = new List<string>();
     static HttpListener _listener;
     static string _source;
-
-    public static string SourceDir { get { return _source; } }
 
     public static int Main(string[] args)
     {
@@ -37,18 +36,10 @@ public static class GameServerHost
         var stop = new ManualResetEventSlim();
         Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
         using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stop.Set(); });
-        // Standard input closing ends the server, unless it was /dev/null from the start (a background job).
-        if (!StdinIsNull())
-            new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
         stop.Wait();
         Stop();
         Console.WriteLine("GameServer stopped");
         return 0;
-    }
-
-    static bool StdinIsNull()
-    {
-        try { return new FileInfo("/proc/self/fd/0").LinkTarget == "/dev/null"; } catch { return false; }
     }
 
     public static void Start(int port, string sourceDir)
@@ -159,7 +150,6 @@ public static class GameServerHost
                     return Serialize(new { signal = 2, heart = Heart(pl), palyTicks = DateTime.UtcNow.Ticks });
                 }
             case "PlayResult":
-                lock (_results) _results.Add(body);
                 return Serialize(new { signal = 4 });
             case "Version":
                 return Serialize(new { signal = 3, fileModel = FileList() });
@@ -179,11 +169,6 @@ public static class GameServerHost
 
     static long NowMs() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 
-    static long HeartMs()
-    {
-        return (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_HEART_SECONDS"), out int s) && s > 0 ? s : 600) * 1000L;
-    }
-
     // A new id starts full. Below the maximum one heart comes back every heart interval, counted from
     // updateTime, which then moves on by the hearts given; at the maximum the clock stands at now.
     static Player Refill(string id)
@@ -191,7 +176,7 @@ public static class GameServerHost
         long now = NowMs();
         if (!_players.TryGetValue(id, out Player pl)) _players[id] = pl = new Player { UpdateMs = now };
         if (pl.Count >= MaxHearts) { pl.UpdateMs = now; return pl; }
-        long step = HeartMs(), n = (now - pl.UpdateMs) / step;
+        long step = HeartMs, n = (now - pl.UpdateMs) / step;
         if (n <= 0) return pl;
         pl.Count = (int)Math.Min(MaxHearts, pl.Count + n);
         pl.UpdateMs = pl.Count >= MaxHearts ? now : pl.UpdateMs + n * step;

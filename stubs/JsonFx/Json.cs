@@ -26,7 +26,7 @@ namespace JsonFx.Json
 			return o == null ? default(T) : (T)o;
 		}
 
-		public static object Deserialize(string value, Type type)
+		static object Deserialize(string value, Type type)
 		{
 			if (string.IsNullOrWhiteSpace(value)) return null;
 			try

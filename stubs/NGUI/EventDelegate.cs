@@ -7,27 +7,20 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	Callback mCallback;
-	public bool oneShot;
+	readonly Callback mCallback;
 
-	public EventDelegate(Callback call) { mCallback = call; }
-
-	public bool Execute()
-	{
-		if (mCallback == null) return false;
-		mCallback();
-		return true;
-	}
+	EventDelegate(Callback call) { mCallback = call; }
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
-	/// <summary>Adds callback once; adding the same callback again returns the one already there.</summary>
+	/// <summary>Adds callback once; adding the same callback again returns the one already there.
+	/// (The game asks for no one-shot callbacks: oneShot is always false.)</summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
 		if (list == null || callback == null) return null;
 		foreach (EventDelegate d in list)
 			if (callback.Equals(d.mCallback)) return d;
-		EventDelegate ed = new EventDelegate(callback) { oneShot = oneShot };
+		EventDelegate ed = new EventDelegate(callback);
 		list.Add(ed);
 		return ed;
 	}
@@ -46,50 +39,33 @@ public class EventDelegate
 		return false;
 	}
 
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		Add(list, callback);
-	}
-
-	/// <summary>Runs every callback in order; one-shot ones are removed after running.
+	/// <summary>Runs every callback in order.
 	/// Callbacks removed by an earlier callback in the same pass are skipped.</summary>
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
 		foreach (EventDelegate d in list.ToArray())
-		{
-			if (!list.Contains(d)) continue;
-			d.Execute();
-			if (d.oneShot) list.Remove(d);
-		}
+			if (list.Contains(d)) d.mCallback();
 	}
 }
 
 /// <summary>Unscaled time: keeps running while Time.timeScale is 0.</summary>
 public static class RealTime
 {
-	public static float time { get { return Time.realtimeSinceStartup; } }
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
 
 public static class NGUIMath
 {
+	/// <summary>Bounds, in trans's local space, of the corners of every enabled widget
+	/// under trans (each widget centred on its transform, localSize wide and high).
+	/// No widget: an empty box at the origin.</summary>
 	public static Bounds CalculateRelativeWidgetBounds(Transform trans)
 	{
-		return CalculateRelativeWidgetBounds(trans, trans);
-	}
-
-	/// <summary>Bounds, in relativeTo's local space, of the corners of every enabled widget
-	/// under content (each widget centred on its transform, localSize wide and high).
-	/// No widget: an empty box at the origin.</summary>
-	public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content)
-	{
 		Bounds b = new Bounds(Vector3.zero, Vector3.zero);
-		if (relativeTo == null || content == null) return b;
+		if (trans == null) return b;
 		bool any = false;
-		foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>())
+		foreach (UIWidget w in trans.GetComponentsInChildren<UIWidget>())
 		{
 			if (!w.enabled) continue;
 			Vector2 size = w.localSize;
@@ -97,7 +73,7 @@ public static class NGUIMath
 			{
 				Vector3 corner = new Vector3((i & 1) == 0 ? -size.x * 0.5f : size.x * 0.5f,
 					(i & 2) == 0 ? -size.y * 0.5f : size.y * 0.5f, 0f);
-				Vector3 p = relativeTo.InverseTransformPoint(w.transform.TransformPoint(corner));
+				Vector3 p = trans.InverseTransformPoint(w.transform.TransformPoint(corner));
 				if (!any) { b = new Bounds(p, Vector3.zero); any = true; }
 				else b.Encapsulate(p);
 			}

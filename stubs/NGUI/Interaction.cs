@@ -19,39 +19,24 @@ public class UIButton : MonoBehaviour
 /// with its own object as the argument.</summary>
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnPress }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
 	void OnClick() { if (trigger == Trigger.OnClick) Send(); }
-	void OnDoubleClick() { if (trigger == Trigger.OnDoubleClick) Send(); }
 
 	void OnPress(bool isPressed)
 	{
-		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)) Send();
-	}
-
-	void OnHover(bool isOver)
-	{
-		if ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut)) Send();
+		if (isPressed && trigger == Trigger.OnPress) Send();
 	}
 
 	void Send()
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		GameObject t = target != null ? target : gameObject;
-		if (includeChildren)
-		{
-			foreach (Transform child in t.GetComponentsInChildren<Transform>())
-				child.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
+		t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
@@ -59,7 +44,7 @@ public class UIButtonMessage : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	[SerializeField] bool mValue;
+	bool mValue;
 
 	public bool value
 	{
@@ -82,7 +67,7 @@ public class UIToggle : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	[SerializeField] float mValue = 1f;
+	float mValue = 1f;
 
 	public float value
 	{
@@ -105,9 +90,9 @@ public class UIPopupList : MonoBehaviour
 	public List<string> items = new List<string>();
 	public List<object> itemData = new List<object>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	[SerializeField] protected string mSelectedItem = "";
+	string mSelectedItem = "";
 
-	public virtual string value
+	public string value
 	{
 		get { return mSelectedItem; }
 		set
@@ -118,7 +103,7 @@ public class UIPopupList : MonoBehaviour
 		}
 	}
 
-	public virtual object data
+	public object data
 	{
 		get
 		{
@@ -127,16 +112,16 @@ public class UIPopupList : MonoBehaviour
 		}
 	}
 
-	public virtual void AddItem(string text) { AddItem(text, null); }
+	public void AddItem(string text) { AddItem(text, null); }
 
-	public virtual void AddItem(string text, object data)
+	public void AddItem(string text, object data)
 	{
 		items.Add(text);
 		itemData.Add(data);
 	}
 
 	/// <summary>Removes every item; the selected text is kept, as the list shows it.</summary>
-	public virtual void Clear()
+	public void Clear()
 	{
 		items.Clear();
 		itemData.Clear();
@@ -152,7 +137,7 @@ public class UIPopupList : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	[SerializeField] string mValue = "";
+	string mValue = "";
 
 	public string value
 	{
@@ -193,25 +178,25 @@ public class UIScrollView : MonoBehaviour
 			{
 				mCalculatedBounds = true;
 				mTrans = transform;
-				mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans, mTrans);
+				mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans);
 			}
 			return mBounds;
 		}
 	}
 
-	protected virtual void Awake()
+	void Awake()
 	{
 		mTrans = transform;
 		mPanel = GetComponent<UIPanel>();
 	}
 }
 
-/// <summary>Moves a panel's local position toward target a little each frame (unscaled time),
-/// shifting the panel's clipOffset the opposite way, and turns itself off on arrival.</summary>
+/// <summary>Moves a panel's local position toward target a little each frame (unscaled time)
+/// and turns itself off on arrival.</summary>
 public class SpringPanel : MonoBehaviour
 {
-	public Vector3 target;
-	public float strength = 10f;
+	Vector3 target;
+	float strength;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
@@ -234,7 +219,5 @@ public class SpringPanel : MonoBehaviour
 			enabled = false;
 		}
 		transform.localPosition = after;
-		UIPanel panel = GetComponent<UIPanel>();
-		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
 	}
 }

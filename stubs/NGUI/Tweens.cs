@@ -1,23 +1,18 @@
 // Stand-in for NGUI's tweens: UITweener, TweenScale and TweenAlpha. They really run over time
-// (unscaled by default) and a Once tween turns itself off at its end.
-using System.Collections.Generic;
+// (unscaled) and a Once tween turns itself off at its end.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
-	/// <summary>Maps the 0..1 factor to the applied one; null is a straight line.</summary>
+	/// <summary>Only held (no curve is ever made: a straight line).</summary>
 	public AnimationCurve animationCurve;
-	public bool ignoreTimeScale = true;
-	public float delay = 0f;
 	public float duration = 1f;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor;
 	float mDirection = 1f;
-	float mDelayLeft;
 
 	/// <summary>Where the tween is, 0 (from) .. 1 (to).</summary>
 	public float tweenFactor
@@ -27,34 +22,18 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	/// <summary>Runs the tween toward to (forward) or toward from.</summary>
-	public void Play(bool forward = true)
+	public void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
-		mDelayLeft = delay;
 		enabled = true;
 	}
 
-	protected virtual void OnEnable()
+	void Update()
 	{
-		mDelayLeft = delay;
-	}
-
-	protected virtual void Update()
-	{
-		float dt = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-		if (mDelayLeft > 0f)
-		{
-			mDelayLeft -= dt;
-			if (mDelayLeft > 0f) return;
-			dt = -mDelayLeft;
-		}
+		float dt = RealTime.deltaTime;
 		mFactor += (duration > 0f ? dt / duration : 1f) * mDirection;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f || mFactor < 0f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
 			else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
@@ -63,23 +42,13 @@ public abstract class UITweener : MonoBehaviour
 		else if ((mDirection > 0f && mFactor >= 1f) || (mDirection < 0f && mFactor <= 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor, true);
 			enabled = false;
-			EventDelegate.Execute(onFinished);
-			return;
 		}
-		Sample(mFactor, false);
+		OnUpdate(Mathf.Clamp01(mFactor));
 	}
 
-	/// <summary>Applies the value for factor (0..1) through the curve.</summary>
-	public void Sample(float factor, bool isFinished)
-	{
-		float v = Mathf.Clamp01(factor);
-		if (animationCurve != null && animationCurve.keys.Length > 0) v = animationCurve.Evaluate(v);
-		OnUpdate(v, isFinished);
-	}
-
-	protected abstract void OnUpdate(float factor, bool isFinished);
+	/// <summary>Applies the value for factor (0..1).</summary>
+	protected abstract void OnUpdate(float factor);
 }
 
 /// <summary>Tweens transform.localScale from -> to.</summary>
@@ -88,7 +57,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	protected override void OnUpdate(float factor, bool isFinished)
+	protected override void OnUpdate(float factor)
 	{
 		transform.localScale = from * (1f - factor) + to * factor;
 	}
@@ -100,7 +69,7 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	protected override void OnUpdate(float factor, bool isFinished)
+	protected override void OnUpdate(float factor)
 	{
 		float a = from + (to - from) * factor;
 		UIWidget w = GetComponent<UIWidget>();

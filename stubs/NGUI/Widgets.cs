@@ -6,8 +6,6 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = new Color(1f, 1f, 1f, 1f);
 	public int depth;
-	public int width = 100;
-	public int height = 100;
 
 	public float alpha
 	{
@@ -15,12 +13,11 @@ public class UIWidget : MonoBehaviour
 		set { Color c = color; c.a = Mathf.Clamp01(value); color = c; }
 	}
 
-	public Vector2 localSize { get { return new Vector2(width, height); } }
-
-	public virtual Texture mainTexture { get { return null; } set { } }
+	/// <summary>The art that would size the widget is missing: 100 x 100.</summary>
+	public Vector2 localSize { get { return new Vector2(100f, 100f); } }
 
 	/// <summary>Would size the widget to its art; the art is missing, so the size is kept.</summary>
-	public virtual void MakePixelPerfect() { }
+	public void MakePixelPerfect() { }
 
 	/// <summary>Called by the engine each frame and by callers to refresh; nothing to redraw.</summary>
 	public void Update() { }
@@ -47,19 +44,15 @@ public class UILabel : UIWidget
 
 public class UITexture : UIWidget
 {
-	Texture mTexture;
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Texture mainTexture { get; set; }
 }
 
 public class UIPanel : MonoBehaviour
 {
 	public float alpha = 1f;
 	public int depth;
-	/// <summary>Offset of the clipped area; SpringPanel moves it opposite to the panel.</summary>
-	public Vector2 clipOffset;
 
 	public GameObject cachedGameObject { get { return gameObject; } }
-	public Transform cachedTransform { get { return transform; } }
 }
 
 public class UIRoot : MonoBehaviour
@@ -73,7 +66,7 @@ public class UISpriteAnimation : MonoBehaviour
 {
 	public int framesPerSecond = 30;
 	public string namePrefix = "";
-	public int frameCount = 4;
+	const int frameCount = 4;
 
 	float mDelta;
 	int mIndex;
@@ -82,7 +75,7 @@ public class UISpriteAnimation : MonoBehaviour
 	void Update()
 	{
 		if (mSprite == null) mSprite = GetComponent<UISprite>();
-		if (mSprite == null || framesPerSecond <= 0 || frameCount <= 0) return;
+		if (mSprite == null || framesPerSecond <= 0) return;
 		mDelta += RealTime.deltaTime;
 		float rate = 1f / framesPerSecond;
 		if (mDelta < rate) return;

@@ -19,7 +19,6 @@ namespace UnityEngine
 		static readonly string[] exts = { ".prefab", ".xml", ".txt", ".bytes", ".mat", ".ogg", ".wav", ".png" };
 
 		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			var basePath = Path.Combine(Application.dataPath, "Resources", path);
@@ -53,9 +52,9 @@ namespace UnityEngine
 		{
 			var t = TypeFor(ext);
 			if (t == typeof(GameObject)) return Prefab(name, Text(data));
-			if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (t == typeof(Material)) return new Material { name = name };
 			if (t == typeof(AudioClip)) return new AudioClip { name = name };
-			if (t == typeof(Texture2D)) { var tex = new Texture2D(2, 2) { name = name }; tex.LoadImage(data); return tex; }
+			if (t == typeof(Texture2D)) return new Texture2D { name = name };
 			return new TextAsset { name = name, data = data };
 		}
 
@@ -120,12 +119,11 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogError("AssetBundle: cannot read bundle: " + e.Message); return null; }
 		}
 		public bool Contains(string name) => entries.Exists(e => e.name == name);
-		public Object Load(string name) => Load(name, typeof(Object));
-		public Object Load(string name, Type type)
+		public Object Load(string name)
 		{
 			foreach (var e in entries)
 			{
-				if (e.name != name || !type.IsAssignableFrom(Resources.TypeFor(e.ext))) continue;
+				if (e.name != name) continue;
 				var key = e.name + e.ext;
 				if (!loaded.TryGetValue(key, out var o) || !o) loaded[key] = o = Resources.Make(e.name, e.ext, e.data);
 				return o;
@@ -134,7 +132,7 @@ namespace UnityEngine
 		}
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects) foreach (var o in loaded.Values) Destroy(o);
+			foreach (var o in loaded.Values) Destroy(o);
 			loaded.Clear();
 			entries.Clear();
 			destroyed = true;
@@ -144,21 +142,19 @@ namespace UnityEngine
 	// Downloads kept by LoadFromCacheOrDownload, one file per url and version under persistentDataPath/Cache.
 	public static class Caching
 	{
-		public static long maximumAvailableDiskSpace { get; set; } = 4L << 30;
+		public static long maximumAvailableDiskSpace { get; set; }
 		internal static string Folder => Path.Combine(Application.persistentDataPath, "Cache");
 		internal static string FileFor(string url, int version) =>
 			Path.Combine(Folder, new string(url.Select(ch => char.IsLetterOrDigit(ch) || ch == '.' || ch == '-' ? ch : '_').ToArray()) + "_v" + version);
-		public static bool CleanCache() { if (Directory.Exists(Folder)) Directory.Delete(Folder, true); return true; }
 	}
 
 	// Real HTTP on a background task (the hosts game-api.example and cdn.example go to GAME_SERVER_URL), and file:// reads.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly string _url;
 		byte[] _bytes;
 		string _error;
-		volatile bool _done;
 		Task task;
 		AssetBundle bundle;
 
@@ -169,7 +165,7 @@ namespace UnityEngine
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) ReadFile(url.Substring(7));
 			else task = Task.Run(() => Fetch(Redirect(url), postData, headers));
 		}
-		WWW(string url, byte[] cached, bool fromCache) { _url = url; _bytes = cached; _done = true; }
+		WWW(string url, byte[] cached, bool fromCache) { _url = url; _bytes = cached; }
 
 		internal static string Redirect(string url)
 		{
@@ -182,7 +178,6 @@ namespace UnityEngine
 			if (!File.Exists(path)) path = Uri.UnescapeDataString(path);
 			try { _bytes = File.ReadAllBytes(path); }
 			catch (Exception) { _error = "Couldn't open file " + path; }
-			_done = true;
 		}
 		void Fetch(string url, byte[] post, Hashtable headers)
 		{
@@ -204,28 +199,16 @@ namespace UnityEngine
 				}
 			}
 			catch (Exception e) { _error = e.InnerException?.Message ?? e.Message; }
-			finally { _done = true; }
 		}
 		// Results block until the request ends, so a run does not depend on network timing.
 		internal void Wait() { try { task?.Wait(); } catch { } }
 
 		public string url => _url;
-		public bool isDone => _done;
-		public float progress => _done ? 1f : 0f;
 		public string error { get { Wait(); return _error; } }
 		public byte[] bytes { get { Wait(); return _bytes ?? new byte[0]; } }
 		public string text => Resources.Text(bytes);
-		public Texture2D texture
-		{
-			get
-			{
-				var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(_url.Split('?')[0]) };
-				t.LoadImage(bytes);
-				return t;
-			}
-		}
+		public Texture2D texture => new Texture2D { name = Path.GetFileNameWithoutExtension(_url.Split('?')[0]) };
 		public AssetBundle assetBundle => bundle ??= error == null && bytes.Length > 0 ? AssetBundle.FromBytes(bytes) : null;
-		public void Dispose() { }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
@@ -266,7 +249,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key, 'i'), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => float.TryParse(Get(key, 'f'), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-		public static bool HasKey(string key) => D.ContainsKey(key);
 		public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
 		public static void DeleteAll() { D.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(D, new JsonSerializerOptions { WriteIndented = true }));

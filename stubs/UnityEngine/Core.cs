@@ -9,13 +9,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double timeD, realD;
-		public static float time => (float)timeD;
 		public static float deltaTime { get; internal set; }
 		public static float smoothDeltaTime => deltaTime;
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => (float)realD;
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime => 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt)
 		{
@@ -25,7 +24,7 @@ namespace UnityEngine
 			deltaTime = dt * timeScale;
 			timeD += deltaTime;
 		}
-		internal static void Reset() { timeD = realD = 0; deltaTime = unscaledDeltaTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { timeD = realD = 0; deltaTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
 	public struct Touch
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public TouchPhase phase { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 	}
 
 	// Set by the host; GetKeyDown/Up (and mouse) are true for the one frame after the change.
@@ -63,14 +61,12 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
 		public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
 		public static Touch[] touches => (Touch[])touchList.Clone();
-		public static int touchCount => touchList.Length;
-		public static Touch GetTouch(int i) => touchList[i];
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
+		public static int width => 1280;
+		public static int height => 720;
 	}
 
 	public static class Application
@@ -82,7 +78,6 @@ namespace UnityEngine
 			get => plat ??= Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
 			set => plat = value;
 		}
-		public static bool isPlaying => true;
 		public static string dataPath => data ??= Env("UNITY_DATA_PATH") ?? Path.Combine(RepoRoot(), "src", "Assets");
 		public static string persistentDataPath
 		{
@@ -104,8 +99,8 @@ namespace UnityEngine
 		}
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
+		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static int targetFrameRate { get; set; }
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		public static void Quit() => EngineHost.Quit();
 		public static void CaptureScreenshot(string filename)
@@ -128,37 +123,28 @@ namespace UnityEngine
 	{
 		static void Out(string prefix, object m) => (EngineHost.LogSink ?? Console.WriteLine)(prefix + (m?.ToString() ?? "Null").Replace("\r", "").Replace("\n", "\\n"));
 		public static void Log(object message) => Out("", message);
-		public static void LogWarning(object message) => Out("[Warning] ", message);
 		public static void LogError(object message) => Out("[Error] ", message);
 		public static void LogException(Exception e)
 		{
 			var at = (e.StackTrace ?? "").Split('\n')[0].Trim();
 			Out("[Error] ", e.GetType().Name + ": " + e.Message + (at.Length > 0 ? " " + at : ""));
 		}
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-		UpArrow, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2
+		Return = 13, Escape = 27, Space = 32, A = 97, N = 110, Y = 121,
+		KeypadDivide = 267, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, PageUp = 280, PageDown,
+		RightShift = 303, LeftShift, Mouse0 = 323
 	}
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
 			for (var t = go.tr.par; t != null; t = t.par) s = t.name + "/" + s;
 			return s;
 		}
-		public static GameObject Placeholder(string name) => new GameObject(name, true) { placeholder = true };
 
 		public static void LoadScene(string name)
 		{
@@ -67,7 +66,7 @@ namespace UnityEngine
 				}
 			fixedAcc += dt * Time.timeScale;
 			float keepDt = Time.deltaTime;
-			for (int n = 0; fixedAcc >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0 && n < 1000; n++)
+			for (int n = 0; fixedAcc >= Time.fixedDeltaTime && n < 1000; n++)
 			{
 				fixedAcc -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
@@ -121,7 +120,7 @@ namespace UnityEngine
 			QuitRequested = true;
 		}
 
-		// Scene references: public (and [SerializeField]) fields that the scene would fill get placeholder children named after the field.
+		// Scene references: public fields that the scene would fill get placeholder children named after the field.
 		public static void FillSceneReferences(Component c) => Fill(c, c.transform, 0);
 		static readonly Assembly stubs = typeof(EngineHost).Assembly;
 		static void Fill(object target, Transform under, int depth)
@@ -130,7 +129,7 @@ namespace UnityEngine
 			for (var t = target.GetType(); t != null && t.Assembly != stubs; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+					if (!f.IsPublic) continue;
 					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
 					var ft = f.FieldType;
 					var v = f.GetValue(target);

@@ -4,34 +4,27 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction<T0>(T0 arg0);
-
-	public class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> a) => calls.Add(a);
-		public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-		public void Invoke(T0 arg) { foreach (var a in calls.ToArray()) a(arg); }
-	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+	public enum EventTriggerType { PointerDown }
 
 	public class BaseEventData { }
 
 	public class EventTrigger : MonoBehaviour
 	{
-		public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+		// Nothing raises the game's event triggers (no pointer events are sent), so listeners are not kept.
+		public class TriggerEvent
+		{
+			public void AddListener(Events.UnityAction<BaseEventData> a) { }
+		}
 		public class Entry
 		{
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
-			public TriggerEvent callback = new TriggerEvent();
+			public EventTriggerType eventID;
+			public TriggerEvent callback;
 		}
 		public List<Entry> delegates = new List<Entry>();
-		void Execute(EventTriggerType id, BaseEventData data) { foreach (var e in delegates.ToArray()) if (e.eventID == id) e.callback?.Invoke(data); }
-		public void OnPointerDown(BaseEventData data) => Execute(EventTriggerType.PointerDown, data);
-		public void OnPointerUp(BaseEventData data) => Execute(EventTriggerType.PointerUp, data);
 	}
 }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		static int nextId;
 		readonly int id = ++nextId;
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 
 		internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static implicit operator bool(Object o) => !IsNull(o);
@@ -30,11 +29,9 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Cloner.Clone(original, false, default, default);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, false, default, default);
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.go;
@@ -42,22 +39,13 @@ namespace UnityEngine
 		}
 		public static Object FindObjectOfType(Type type)
 		{
-			var all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			var list = new List<Object>();
 			foreach (var go in EngineHost.objects)
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) list.Add(go);
-				foreach (var c in go.comps) if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
+				foreach (var c in go.comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			}
-			return list.ToArray();
+			return null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 	}
 
 	public sealed class GameObject : Object
@@ -71,7 +59,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, !EngineHost.assetMode) { }
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -91,7 +78,6 @@ namespace UnityEngine
 			selfActive = value;
 			EngineHost.RefreshTree(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type t)
@@ -117,21 +103,14 @@ namespace UnityEngine
 				var ct = EngineHost.Concrete(t);
 				if (ct == null) return null;
 				var made = AddComponent(ct);
-				// The missing art's animation: blank clips for the clip indexes the game plays (0-11).
-				if (made is Animation a) for (int i = 0; i < 12; i++) a.AddClip(new AnimationClip { name = "clip" + i }, "clip" + i);
+				// The missing model art's animation: blank clips for the clip indexes the game's scripts play (0-11), as the models had.
+				if (made is Animation a) for (int i = 0; i < 12; i++) a.AddClip("clip" + i);
 				return made;
 			}
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)Find(typeof(T), true);
-		public Component GetComponent(Type t) => Find(t, true);
-		public Component GetComponent(string type)
-		{
-			foreach (var c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() => Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c);
-		public Component[] GetComponents(Type t) => comps.FindAll(c => !c.destroyed && t.IsInstanceOfType(c)).ToArray();
+		public T[] GetComponents<T>() => comps.FindAll(c => !c.destroyed && c is T).ConvertAll(c => (T)(object)c).ToArray();
 
 		internal void Collect(Type t, bool inactive, List<Component> into, bool first)
 		{
@@ -144,16 +123,14 @@ namespace UnityEngine
 				if (!k.destroyed) k.go.Collect(t, inactive, into, first);
 			}
 		}
-		public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
-		public Component GetComponentInChildren(Type t, bool includeInactive)
+		Component GetComponentInChildren(Type t, bool includeInactive)
 		{
 			var l = new List<Component>();
 			Collect(t, includeInactive, l, true);
 			return l.Count > 0 ? l[0] : placeholder ? Find(t, true) : null;
 		}
 		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
-		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false)
+		internal Component[] GetComponentsInChildren(Type t, bool includeInactive)
 		{
 			var l = new List<Component>();
 			Collect(t, includeInactive, l, false);
@@ -162,22 +139,12 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
 
-		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			if (!EngineHost.Deliver(this, method, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
-		}
-		public void BroadcastMessage(string method) => BroadcastMessage(method, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string method, object value) => BroadcastMessage(method, value, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string method, SendMessageOptions options) => BroadcastMessage(method, null, options);
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (var t in GetComponentsInChildren<Transform>()) any |= EngineHost.Deliver(t.go, method, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + method + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -194,22 +161,15 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (var go in EngineHost.objects) if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.FindAll(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
 
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Light light => GetComponent<Light>();
-		public Renderer renderer => GetComponent<Renderer>();
 		public Collider collider => GetComponent<Collider>();
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public Animation animation => GetComponent<Animation>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public Camera camera => GetComponent<Camera>();
 	}
 
 	public class Component : Object
@@ -218,38 +178,15 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go?.tr;
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
-		public Component GetComponent(string t) => go.GetComponent(t);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public Component[] GetComponents(Type t) => go.GetComponents(t);
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
 
-		public void SendMessage(string method) => go.SendMessage(method);
-		public void SendMessage(string method, object value) => go.SendMessage(method, value);
-		public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
-		public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
-		public void BroadcastMessage(string method) => go.BroadcastMessage(method);
-		public void BroadcastMessage(string method, object value) => go.BroadcastMessage(method, value);
-		public void BroadcastMessage(string method, SendMessageOptions options) => go.BroadcastMessage(method, options);
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) => go.BroadcastMessage(method, value, options);
-
-		public AudioSource audio => go.audio;
-		public Light light => go.light;
-		public Renderer renderer => go.renderer;
-		public Collider collider => go.collider;
-		public Rigidbody rigidbody => go.rigidbody;
-		public Animation animation => go.animation;
-		public ParticleSystem particleSystem => go.particleSystem;
-		public Camera camera => go.camera;
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Renderer renderer => GetComponent<Renderer>();
+		public Collider collider => GetComponent<Collider>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 	}
 
 	public class Behaviour : Component
@@ -265,13 +202,11 @@ namespace UnityEngine
 				if (this is MonoBehaviour b) EngineHost.Refresh(b);
 			}
 		}
-		public bool isActiveAndEnabled => enabledF && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, live;
-		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartRoutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -282,22 +217,17 @@ namespace UnityEngine
 			var r = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
 			return EngineHost.StartRoutine(this, r, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in EngineHost.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopCoroutine(string methodName) { foreach (var c in EngineHost.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in EngineHost.coroutines) if (c.owner == this) c.done = true; }
 
 		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Inv { b = this, name = methodName, at = Time.timeD + time });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) =>
 			EngineHost.invokes.Add(new EngineHost.Inv { b = this, name = methodName, at = Time.timeD + time, rate = repeatRate, repeat = true });
-		public void CancelInvoke() { foreach (var i in EngineHost.invokes) if (i.b == this) i.dead = true; }
 		public void CancelInvoke(string methodName) { foreach (var i in EngineHost.invokes) if (i.b == this && i.name == methodName) i.dead = true; }
 		public bool IsInvoking() => EngineHost.invokes.Exists(i => i.b == this && !i.dead);
-		public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => i.b == this && !i.dead && i.name == methodName);
 	}
 
-	public class YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
@@ -308,7 +238,7 @@ namespace UnityEngine
 		internal double until;
 		internal int frame;
 	}
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }

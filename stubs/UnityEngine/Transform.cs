@@ -30,8 +30,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
+		public Vector3 forward => rotation * Vector3.forward;
 		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -46,31 +45,19 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Translate(Vector3 v) => Translate(v, Space.Self);
-		public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
 		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
 		public void Rotate(Vector3 euler, Space space)
 		{
 			var q = Quaternion.Euler(euler);
 			if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
 		public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
-		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space space)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			if (space == Space.Self) lr = lr * q; else rotation = q * rotation;
-		}
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-		public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
-		public void LookAt(Vector3 point, Vector3 worldUp)
+		public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
+		public void LookAt(Vector3 point)
 		{
 			var d = point - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
 		public Transform parent { get => par; set => SetParent(value, true); }
@@ -93,10 +80,7 @@ namespace UnityEngine
 			EngineHost.RefreshTree(go);
 		}
 		public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
-		public int childCount => kids.Count;
 		public Transform GetChild(int i) => kids[i];
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null, true); }
 
 		// On a placeholder, a missing child is conjured (as a blank placeholder) on first lookup.
 		public Transform Find(string path)

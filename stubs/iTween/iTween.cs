@@ -1,5 +1,5 @@
 // Stand-in for the iTween tween library (plain, written from its callers in src/): path maths
-// (PathLength, PointOnPath), ValueTo tweens run by an iTween component, Stop, Hash, DrawPath.
+// (PathLength, PointOnPath), float ValueTo tweens run by an iTween component, Stop, Hash, DrawPath.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,27 +7,19 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	// The game's tweens do not loop: "loopType" is always none.
+	public enum LoopType { none }
 
-	public enum EaseType
-	{
-		linear, spring,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInBounce, easeOutBounce, easeInOutBounce
-	}
+	public enum EaseType { easeInCubic, easeOutCubic, easeOutBounce }
 
 	static readonly List<iTween> running = new List<iTween>();
 
 	object from, to;
-	float time = 1f, delay, elapsed;
-	EaseType ease = EaseType.easeOutExpo;
-	LoopType loop = LoopType.none;
+	float time = 1f, elapsed;
+	EaseType ease;
 	string onupdate, oncomplete;
-	GameObject onupdatetarget, oncompletetarget;
-	bool ignoreTimeScale, stopped;
+	GameObject onupdatetarget;
+	bool stopped;
 
 	// ---- arguments ----
 
@@ -39,30 +31,20 @@ public class iTween : MonoBehaviour
 		return h;
 	}
 
-	/// <summary>Tweens a value (float or Vector3) from "from" to "to" over "time" seconds after
-	/// "delay", with "easetype" (EaseType or its name) and "looptype"; sends "onupdate" with the
-	/// value each frame to "onupdatetarget" (or target) and "oncomplete" at the end to
-	/// "oncompletetarget" (or target). Keys are case-insensitive.</summary>
+	/// <summary>Tweens a float from "from" to "to" over "time" seconds with "easetype"; sends
+	/// "onupdate" with the value each frame to "onupdatetarget" (or target) and "oncomplete" at
+	/// the end to target.</summary>
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		if (target == null || args == null) return;
-		Hashtable a = new Hashtable();
-		foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
-
 		iTween t = target.AddComponent<iTween>();
-		t.from = a["from"];
-		t.to = a["to"];
-		if (a["time"] != null) t.time = Convert.ToSingle(a["time"]);
-		if (a["delay"] != null) t.delay = Convert.ToSingle(a["delay"]);
-		if (a["easetype"] is EaseType et) t.ease = et;
-		else if (a["easetype"] is string es && Enum.TryParse(es, true, out EaseType ep)) t.ease = ep;
-		if (a["looptype"] is LoopType lt) t.loop = lt;
-		else if (a["looptype"] is string ls && Enum.TryParse(ls, true, out LoopType lp)) t.loop = lp;
-		t.onupdate = a["onupdate"] as string;
-		t.oncomplete = a["oncomplete"] as string;
-		t.onupdatetarget = a["onupdatetarget"] as GameObject;
-		t.oncompletetarget = a["oncompletetarget"] as GameObject;
-		if (a["ignoretimescale"] is bool b) t.ignoreTimeScale = b;
+		t.from = args["from"];
+		t.to = args["to"];
+		if (args["time"] != null) t.time = Convert.ToSingle(args["time"]);
+		if (args["easetype"] is EaseType et) t.ease = et;
+		t.onupdate = args["onupdate"] as string;
+		t.oncomplete = args["oncomplete"] as string;
+		t.onupdatetarget = args["onupdatetarget"] as GameObject;
 		running.Add(t);
 	}
 
@@ -71,12 +53,6 @@ public class iTween : MonoBehaviour
 	{
 		foreach (iTween t in running.ToArray())
 			if (t == null || t.gameObject == target) t.Kill();
-	}
-
-	/// <summary>Stops every tween.</summary>
-	public static void Stop()
-	{
-		foreach (iTween t in running.ToArray()) t.Kill();
 	}
 
 	void Kill()
@@ -96,20 +72,12 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		if (stopped) return;
-		elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (elapsed < delay) return;
-		float p = time > 0f ? Mathf.Clamp01((elapsed - delay) / time) : 1f;
+		elapsed += Time.deltaTime;
+		float p = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
 		Send(onupdatetarget, onupdate, Value(Ease(ease, p)));
 		if (p < 1f || stopped) return;
-
-		if (loop == LoopType.none)
-		{
-			Kill();
-			Send(oncompletetarget, oncomplete, null);
-			return;
-		}
-		elapsed = delay;
-		if (loop == LoopType.pingPong) { object f = from; from = to; to = f; }
+		Kill();
+		Send(null, oncomplete, null);
 	}
 
 	void Send(GameObject target, string method, object value)
@@ -122,9 +90,7 @@ public class iTween : MonoBehaviour
 
 	object Value(float k)
 	{
-		if (from is Vector3 v0 && to is Vector3 v1) return v0 + (v1 - v0) * k;
-		float f0 = from == null ? 0f : Convert.ToSingle(from);
-		float f1 = to == null ? 0f : Convert.ToSingle(to);
+		float f0 = Convert.ToSingle(from), f1 = Convert.ToSingle(to);
 		return f0 + (f1 - f0) * k;
 	}
 
@@ -133,28 +99,13 @@ public class iTween : MonoBehaviour
 	{
 		switch (e)
 		{
-			case EaseType.easeInQuad: return p * p;
-			case EaseType.easeOutQuad: return 1f - (1f - p) * (1f - p);
-			case EaseType.easeInOutQuad: return p < 0.5f ? 2f * p * p : 1f - 2f * (1f - p) * (1f - p);
 			case EaseType.easeInCubic: return p * p * p;
 			case EaseType.easeOutCubic: return 1f - (1f - p) * (1f - p) * (1f - p);
-			case EaseType.easeInOutCubic: return p < 0.5f ? 4f * p * p * p : 1f - 4f * (1f - p) * (1f - p) * (1f - p);
-			case EaseType.easeInExpo: return p <= 0f ? 0f : Mathf.Pow(2f, 10f * (p - 1f));
-			case EaseType.easeOutExpo: return p >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * p);
-			case EaseType.easeInOutExpo:
-				if (p <= 0f || p >= 1f) return p;
-				return p < 0.5f ? 0.5f * Mathf.Pow(2f, 20f * p - 10f) : 1f - 0.5f * Mathf.Pow(2f, -20f * p + 10f);
-			case EaseType.easeInSine: return 1f - Mathf.Cos(p * Mathf.PI * 0.5f);
-			case EaseType.easeOutSine: return Mathf.Sin(p * Mathf.PI * 0.5f);
-			case EaseType.easeInOutSine: return 0.5f - 0.5f * Mathf.Cos(p * Mathf.PI);
-			case EaseType.easeInBounce: return 1f - Bounce(1f - p);
-			case EaseType.easeOutBounce: return Bounce(p);
-			case EaseType.easeInOutBounce: return p < 0.5f ? 0.5f - 0.5f * Bounce(1f - 2f * p) : 0.5f + 0.5f * Bounce(2f * p - 1f);
-			case EaseType.spring: return 1f - Mathf.Cos(p * Mathf.PI * 3f) * (1f - p) * (1f - p); // damped overshoot settling on 1
-			default: return p;
+			default: return Bounce(p);
 		}
 	}
 
+	// easeOutBounce.
 	static float Bounce(float p)
 	{
 		const float n = 7.5625f, d = 2.75f;

@@ -13,13 +13,8 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static string GameId { get; private set; }
-        public static bool TestMode { get; private set; }
-
         public static void Initialize(string appId, bool testMode)
         {
-            GameId = appId;
-            TestMode = testMode;
             Debug.Log("Advertisement.Initialize(" + appId + ", " + testMode + ")");
         }
 

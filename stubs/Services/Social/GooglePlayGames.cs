@@ -8,13 +8,9 @@ namespace GooglePlayGames
     {
         public static bool DebugLogEnabled;
 
-        public static PlayGamesPlatform Instance { get; private set; }
-
-        public static PlayGamesPlatform Activate()
+        public static void Activate()
         {
-            if (Instance == null) Instance = new PlayGamesPlatform();
             Debug.Log("PlayGamesPlatform.Activate");
-            return Instance;
         }
     }
 }

@@ -15,20 +15,13 @@ namespace TapjoyUnity
         public static event OnConnectSuccessHandler OnConnectSuccess;
         public static event OnConnectFailureHandler OnConnectFailure;
 
-        public static string UserId { get; private set; }
-
         public static void SetUserID(string userId)
         {
-            UserId = userId;
             Debug.Log("Tapjoy.SetUserID(" + userId + ")");
         }
     }
 
-    public class TJActionRequest
-    {
-        public void Completed() { Debug.Log("TJActionRequest Completed"); }
-        public void Cancelled() { Debug.Log("TJActionRequest Cancelled"); }
-    }
+    public class TJActionRequest { }
 
     public class TJPlacement
     {
