@@ -107,8 +107,10 @@ public class RunTests : IDisposable
 	public void TheEndOfAFallShowsTheFailedResultAndRetryGoesBackIntoTheRun()
 	{
 		// No ray finds the fall here: the host sends the fall's end (PlayerControl.fallComplete) as the engine would.
-		string output = Play(ToEasy + "click btn_play\nwait 12\nmessage Player fallComplete\nwait 2.5\nscreen\nwait 8\nscreen\n" +
-			"click btn_btn_retryAndNext\nwait 1\nscreen\n");
+		string device = HostRun.NewDevice();
+		string output = HostRun.Play(ToEasy + "click btn_play\nwait 12\nmessage Player fallComplete\nwait 2.5\nscreen\nwait 8\nscreen\n" +
+			"click btn_btn_retryAndNext\nwait 1\nscreen\n", device);
+		Assert.DoesNotContain("Exception", output);
 		string[] s = HostRun.Screens(output);
 		Assert.DoesNotContain("go_result", s[0]);
 		Assert.Contains("go_result/btn_btn_retryAndNext sprite: btn_replay_1", s[1]);
@@ -117,6 +119,9 @@ public class RunTests : IDisposable
 		Assert.Matches("Retry(.|\n)*Constructing ResultState(.|\n)*UseHeart", output);
 		Assert.StartsWith("--- screen: GameMain", s[2]);
 		Assert.Contains("spr_loadingBar sprite: fill", s[2]);
+		// The score is kept: the next start of the app shows it as the best.
+		string menu = HostRun.LastScreen(HostRun.Play("wait 6\nscreen\n", device));
+		Assert.Contains("lb_bestScore label: " + int.Parse(score).ToString("#,0", CultureInfo.InvariantCulture), menu);
 	}
 
 	// ---- the game in this process ----
