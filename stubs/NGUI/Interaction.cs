@@ -162,7 +162,7 @@ public class UIInput : MonoBehaviour
 	}
 }
 
-/// <summary>A scrolled area; bounds are those of the widgets under it.</summary>
+/// <summary>A scrolled area; a subclass works out its bounds (UIScrollView2).</summary>
 public class UIScrollView : MonoBehaviour
 {
 	protected Transform mTrans;
@@ -172,16 +172,7 @@ public class UIScrollView : MonoBehaviour
 
 	public virtual Bounds bounds
 	{
-		get
-		{
-			if (!mCalculatedBounds)
-			{
-				mCalculatedBounds = true;
-				mTrans = transform;
-				mBounds = NGUIMath.CalculateRelativeWidgetBounds(mTrans);
-			}
-			return mBounds;
-		}
+		get { return mBounds; }
 	}
 
 	void Awake()
