@@ -362,6 +362,7 @@ public class MainUIManager : MonoBehaviour {
 		if (!isLoad) {
 			return;
 		}
+		_languageManger.OnLanguageRequest -= OnLanguageRequest;
 		StateManager.getinstance.DestroyGlobalLoading();
 		if (MainUI.go_loadingProgress != null) {
 			MainUI.go_loadingProgress.SetActive(true);

@@ -119,6 +119,15 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AFirstStartInAnotherLanguageReturnsHomeFromPracticeWithNoLanguageNotice()
+	{
+		string screen = HostRun.LastScreen(HostRun.Play("wait 1\nclick btn_language1\nwait 6\nclick btn_howtoClose\nwait 3\n"
+			+ "click CancelButton\nwait 10\nkey Escape\nkey Escape\nclick ConfirmButton\nwait 4\nscreen\n"));
+		Assert.StartsWith("--- screen: Main", screen);
+		Assert.DoesNotContain("MessagePopup", screen);
+	}
+
+	[Fact]
 	public void TheGuideTurnsPagesByButtonsAndSwipesAndCloses()
 	{
 		string[] s = HostRun.Screens(new Player().Play(Ready + "click btn_howto\nwait 2\nscreen\n"
