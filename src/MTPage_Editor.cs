@@ -448,12 +448,13 @@ public class MTPage_Editor : MapToolPage
             _mt.showState = "Non select position or Non Object";
             return;
         }
-        // The position is clamped to the 0..1 path range. The count, arc and curve fields are read
-        // with int.Parse, which throws on non-numeric text.
+        // The position is clamped to the 0..1 path range. A count, arc or curve field left empty or
+        // showing its placeholder reads as 0 (no arc, no curve), as the align types that hide it expect.
         float pos = Mathf.Clamp(_mt.SlideView, 0, 1);
-        int cunt = int.Parse(txt_count.label.text);
-        int arc = int.Parse(txt_arc.label.text);
-        int curve = int.Parse(txt_curve.label.text);
+        int cunt, arc, curve;
+        int.TryParse(txt_count.label.text, out cunt);
+        int.TryParse(txt_arc.label.text, out arc);
+        int.TryParse(txt_curve.label.text, out curve);
         OBJECT_NUM[] list_temp = new OBJECT_NUM[list_objOrder.Count];
         list_objOrder.CopyTo(list_temp);
         // The negated view rotation is stored, the inverse of the load in
@@ -609,6 +610,7 @@ public class MTPage_Editor : MapToolPage
         int idx = (int)list_Data.data;
         _mt.getList_obj.getObjectInfoAt(idx).startPoz = _mt.SlideView;
         _mt.getList_obj.getObjectInfoAt(idx).rotate = Mathf.RoundToInt(-(_mt.RoteView));
+        _editChk = true;
         _mt.objReFresh();
     }    
     
@@ -625,8 +627,15 @@ public class MTPage_Editor : MapToolPage
         EventDelegate.Remove(btn_Apply.onClick, apply_Listener);
         EventDelegate.Remove(btn_Save.onClick, save_Listener);
         EventDelegate.Remove(list_Object.onChange, objectSelectionChang_Listener);
-        EventDelegate.Remove(list_Object.onChange, alignSelectionChang_Listener);
+        EventDelegate.Remove(list_Align.onChange, alignSelectionChang_Listener);
         EventDelegate.Remove(list_Data.onChange, dataSelectionChang_Listener);
+        EventDelegate.Remove(btn_Distance.onClick, distance_Listener);
+        EventDelegate.Remove(btn_Move.onClick, move_Listener);
+        EventDelegate.Remove(btn_Rotate.onClick, rotate_Listener);
+        EventDelegate.Remove(chk_Star.onChange, dataFilterOnChange);
+        EventDelegate.Remove(chk_Item.onChange, dataFilterOnChange);
+        EventDelegate.Remove(chk_Monster.onChange, dataFilterOnChange);
+        EventDelegate.Remove(chk_Obs.onChange, dataFilterOnChange);
     }
     #endregion
 }

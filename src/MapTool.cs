@@ -283,7 +283,7 @@ public class MapTool : MonoBehaviour {
 			
 			MapManager.LoadStage(GameConf.theme, GameConf.stage);
 
-			if(MapManager.GetPathList.Length < 1) return;
+			if(MapManager.GetPathList.Length < 1) { GameConf.theme = -1; GameConf.stage = -1; return; }
 			GameConf.path = MapManager.GetPathList;
 
 			itemDrawble = new ItemDraw(GameConf.path);
@@ -441,7 +441,8 @@ public class MapTool : MonoBehaviour {
 			
 			txt_state.label.text = value;
 			
-			// Every non-empty message schedules its own clear after 5 seconds.
+			// Every non-empty message schedules its own clear after 5 seconds, replacing any earlier one.
+			CancelInvoke("timeOut");
 			if(value != string.Empty) Invoke("timeOut", 5f);
 		}
 	}

@@ -208,4 +208,11 @@ public class MapToolTests : IDisposable
 		tool.SlideView = -0.2f;
 		Assert.Equal(0f, tool.SlideView);
 	}
+
+	[Fact]
+	public void EditorAppliesALineWhoseCurveFieldIsLeftEmptyAsAStraightOne()
+	{
+		string screen = HostRun.LastScreen(Tool(Load(1) + "click btn_showEdit\nset list_Object Star Gold\nset list_Align LINER\ntype txt_count 8\ntype txt_curve\nclick btn_Apply\nscreen\n", HostRun.Source));
+		Assert.Contains("Star Gold : 9", screen);
+	}
 }
