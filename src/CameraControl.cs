@@ -104,6 +104,6 @@ public class CameraControl : MonoBehaviour
     public void reset()
     {
         transform.position = Vector3.zero;
-        transform.Rotate(Vector3.zero);
+        transform.rotation = Quaternion.identity;
     }
 }

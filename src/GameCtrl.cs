@@ -360,7 +360,8 @@ public class GameCtrl : MonoBehaviour {
             StateManager.getinstance.data.achievStep3(1f);
             GameConf.ruSpeed = GameConf.transRuSpeed;
             // The booster forces the JUMP step, which gives jump speed and starts a jump tween.
-            // OnHero_Booster sets RUN and the normal speed again once the booster time runs out.
+            // OnHero_Booster sets RUN (unless the run has ended) and the normal speed again once the
+            // booster time runs out.
             this.step = STEP.JUMP;
 			_uiManager.AddCooltime(obj);
 		break;
@@ -563,8 +564,11 @@ public class GameCtrl : MonoBehaviour {
 					_player.run_right( 1f );
 				break;
                 case InputType.None:
-					_beforeV = Vector3.forward;
-					_player.run();
+					if( _player.getJumpState )
+					{
+						_beforeV = Vector3.forward;
+						_player.run();
+					}
                 break;
             }
 			break;
@@ -790,7 +794,7 @@ public class GameCtrl : MonoBehaviour {
         else
         {
             // A landing after the game has stopped must not put the player back into RUN.
-            if (step == STEP.NONE || step == STEP.GAMEOVER) return;
+            if (step == STEP.NONE || step >= STEP.GAMECOMPLETE) return;
 
             bool_land = false;
 	        _player.run_landed();
@@ -1113,7 +1117,7 @@ public class GameCtrl : MonoBehaviour {
 			// The scan repeats every 0.2 s for as long as the booster has time left.
 			yield return new WaitForSeconds( 0.2f );
 		}
-		this.step = STEP.RUN;
+		if( step < STEP.GAMECOMPLETE ) this.step = STEP.RUN;
 		GameConf.ruSpeed = GameConf.heroRuSpeed;
         _uiManager.SetDashMode(false);
     }

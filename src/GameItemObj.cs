@@ -44,6 +44,8 @@ public class GameItemObj : GameObjectBase
 	void setGetParticle()
 	{
 		ParticleSystem _pSys						= PUtil.creatPs(pt.@get, gameObject.transform, gameObject.transform.up, gameObject.transform.position, 0.6f, gameObject.transform.rotation);
+		if (_pSys == null)
+			return;
 		_pSys.Play(true);
 		Destroy(_pSys.gameObject, 1.5f);
 		Destroy(_pSys, 1.5f);
@@ -57,6 +59,8 @@ public class GameItemObj : GameObjectBase
 
 	void OnCollisionEnter(Collision collisionInfo)
 	{	
+		if (bool_Destroy)
+			return;
 		switch(objNum)
 		{
 			case OBJECT_NUM.COIN_GOLD:		case OBJECT_NUM.COIN_SILVER:	case OBJECT_NUM.COIN_BRONZE:

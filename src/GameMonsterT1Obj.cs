@@ -71,30 +71,30 @@ public class GameMonsterT1Obj : GameMonsterObj
 
     void Update()
     {
-        // Update assumes both audio sources exist; a null from PlayAudioClip would throw here.
+        // Either audio source may be null when PlayAudioClip gave none; the missing one is skipped.
         if (!this._IsPlay)
         {
-            _audioSource1.Stop();
-            _audioSource2.Stop();
+            if (_audioSource1 != null) _audioSource1.Stop();
+            if (_audioSource2 != null) _audioSource2.Stop();
             return;
         }
 
         // Sounds are stopped while the game is paused and restarted once time runs again.
         if (Time.timeScale == 0f)
         {
-            _audioSource1.Stop();
-            _audioSource2.Stop();
+            if (_audioSource1 != null) _audioSource1.Stop();
+            if (_audioSource2 != null) _audioSource2.Stop();
         }
-        else if (!_audioSource1.isPlaying)
+        else if (_audioSource1 != null ? !_audioSource1.isPlaying : _audioSource2 != null && !_audioSource2.isPlaying)
         {
-            _audioSource1.PlayDelayed(UnityEngine.Random.Range(0f, 0.5f));
-            _audioSource2.PlayDelayed(UnityEngine.Random.Range(0f, 0.5f));
+            if (_audioSource1 != null) _audioSource1.PlayDelayed(UnityEngine.Random.Range(0f, 0.5f));
+            if (_audioSource2 != null) _audioSource2.PlayDelayed(UnityEngine.Random.Range(0f, 0.5f));
         }
 
-        if (_audioSource1.volume != GameCtrl.getinstance.effectVolume)
+        if (_audioSource1 == null || _audioSource1.volume != GameCtrl.getinstance.effectVolume)
         {
-            _audioSource1.volume = GameCtrl.getinstance.effectVolume;
-            _audioSource2.volume = GameCtrl.getinstance.effectVolume;
+            if (_audioSource1 != null) _audioSource1.volume = GameCtrl.getinstance.effectVolume;
+            if (_audioSource2 != null) _audioSource2.volume = GameCtrl.getinstance.effectVolume;
         }
 
 

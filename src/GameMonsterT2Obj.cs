@@ -42,7 +42,7 @@ public class GameMonsterT2Obj : GameMonsterObj
             aniCtrl.playAt(4);
 
         _audioSource = SoundHelper.Sound.PlayAudioClip("ingame_play_monster_mushroom_move", this.transform.position, 1f, true);
-        if (base.audio != null)
+        if (_audioSource != null)
         {
             _audioSource.maxDistance = 30f;
             _audioSource.minDistance = 5f;
@@ -60,20 +60,20 @@ public class GameMonsterT2Obj : GameMonsterObj
     {
         if (!this._IsPlay)
         {
-            _audioSource.Stop();
+            if (_audioSource != null) _audioSource.Stop();
             return;
         }
 
-        if (Time.timeScale == 0f)
+        if (_audioSource != null && Time.timeScale == 0f)
         {
             _audioSource.Stop();
         }
-        else if (!_audioSource.isPlaying)
+        else if (_audioSource != null && !_audioSource.isPlaying)
         {
             _audioSource.PlayDelayed(UnityEngine.Random.Range(0f, 0.5f));
         }
 
-        if (_audioSource.volume != GameCtrl.getinstance.effectVolume)
+        if (_audioSource != null && _audioSource.volume != GameCtrl.getinstance.effectVolume)
         {
             _audioSource.volume = GameCtrl.getinstance.effectVolume;
         }

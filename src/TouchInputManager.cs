@@ -53,6 +53,7 @@ public class TouchInputManager
         // Needs a scene object named ModeImage with a UISprite child, or this throws.
         _modeImage = GameObject.Find("ModeImage").GetComponentInChildren<UISprite>();
         UIHelper.RegisterUIButtonHandler(_modeImage, GameCtrl.getinstance.gameObject, GameCtrl.getinstance.ChangeTouchMode, UIButtonMessage.Trigger.OnPress, true);
+        _stickImage = stickImage;
         // The background sprite is used as the jump position marker.
         _jumpPostionImage = stickBackground;
 

@@ -318,7 +318,8 @@ public class RunTests : IDisposable
 	{
 		const int full = 4000, bonus = 1000;
 		BootMode(GameMode.Easy, 4, 0.2f);
-		GameObject.Find("star_gold").SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find("Player").collider });
+		// A second touch in the two seconds before the pickup goes counts nothing.
+		for (int i = 0; i < 2; i++) GameObject.Find("star_gold").SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find("Player").collider });
 		GameConf.selectStep = 2;
 		Ctrl.itemActive(OBJECT_NUM.STAR_SILVER);
 		Ctrl.itemActive(OBJECT_NUM.STAR_BRONZE);
@@ -331,8 +332,10 @@ public class RunTests : IDisposable
 		Assert.Equal((220 + full + bonus).ToString(), Ui.gameUI.lb_numScore.text);
 	}
 
-	[Fact]
-	public void AJumpProtectsFromHitsAndLandsBackInTheRunButNotAfterTheRunHasEnded()
+	[Theory]
+	[InlineData(GameCtrl.STEP.GAMEOVER)]
+	[InlineData(GameCtrl.STEP.GAMECOMPLETE)]
+	public void AJumpProtectsFromHitsAndLandsBackInTheRunButNotAfterTheRunHasEnded(GameCtrl.STEP end)
 	{
 		BootEasy(1);
 		Run("press btn_jump\nwait 0.2");
@@ -342,10 +345,20 @@ public class RunTests : IDisposable
 		Run("wait 1.2");
 		Assert.Equal(GameCtrl.STEP.RUN, Ctrl.step);
 		Run("press btn_jump\nwait 0.2");
-		// As the end of a fall sets it.
-		Ctrl.step = GameCtrl.STEP.GAMEOVER;
+		// As the end of a fall or the finish ray sets it.
+		Ctrl.step = end;
 		Run("wait 1.2");
-		Assert.Equal(GameCtrl.STEP.GAMEOVER, Ctrl.step);
+		Assert.Equal(end, Ctrl.step);
+	}
+
+	[Fact]
+	public void TheFinishReachedWithABoosterStaysFinished()
+	{
+		BootEasy(1);
+		Ctrl.itemActive(OBJECT_NUM.ITEM_BOOSTER, 2);
+		Ctrl.step = GameCtrl.STEP.GAMECOMPLETE;
+		Run("wait 2.3");
+		Assert.Equal(GameCtrl.STEP.GAMECOMPLETE, Ctrl.step);
 	}
 
 	[Theory]

@@ -61,7 +61,9 @@ namespace Assets.Scripts.Common
 
         public static ParticleSystem creatPs(string psName, Transform trans, Vector3 dir_up, Vector3 pos, float upPoz, Quaternion rot)
         {
-            GameObject g = UnityEngine.Object.Instantiate(Resources.Load(psName) as GameObject, pos + (dir_up * upPoz), rot) as GameObject;
+            GameObject g = Resources.Load(psName) as GameObject;
+            if(g != null)
+                g = UnityEngine.Object.Instantiate(g, pos + (dir_up * upPoz), rot) as GameObject;
             if(g == null)
             {
                 return null;
