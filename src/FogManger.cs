@@ -7,6 +7,7 @@ public class FogManger
     
     public void Init(int theme, int stage)
     {
+        _fogDictionary.Clear();
         FogInfo fogInfo1 = new FogInfo();
         fogInfo1.Color = new Color(0.345f, 0.607f, 0.921f);
         fogInfo1.Mode = FogMode.Linear;

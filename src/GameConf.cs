@@ -398,9 +398,8 @@ public class GameConf:UnityEngine.Object
 
             _unitDist = Mathf.Clamp(1.0f / _totalMapLength, 0, 1);
             _warningPathRatio = Mathf.Clamp(_warningPathDistance / _totalMapLength, 0, 1);
-            // This multiplies the stored _warning2StepRatio, so the result depends on how many
-            // times path has been set.
-            _warning2StepRatio = Mathf.Clamp(_warningPathRatio * _warning2StepRatio, 0, 1);
+            // Step 2 starts at half the warning distance.
+            _warning2StepRatio = Mathf.Clamp(_warningPathRatio * 0.5f, 0, 1);
             _objActivePathRatio = Mathf.Clamp(100 / _totalMapLength, 0, 1);
             _objDeActivePathRatio = Mathf.Clamp(5 / _totalMapLength, 0, 1);
         }
@@ -530,7 +529,7 @@ public class GameConf:UnityEngine.Object
     #region Get/Set [ _playSec ]
 
     static System.DateTime _playTime = System.DateTime.MinValue;
-    static int _playSec = -1;
+    static int _playSec = 0;
 
     /// <summary>
     /// Resets _playSec to -1, so getPlayTime measures live time from now until gameEnd.

@@ -180,7 +180,7 @@ public class ItemDraw : UnityEngine.Object
 							angleCount				+= div;
 							break;
 					}
-					if(angleCount > circleCount)
+					if(angleCount >= circleCount)
 						break;
 				}
 				break;

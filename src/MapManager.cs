@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -131,8 +132,6 @@ public class MapManager
 	
 	/// <summary>
 	/// Bundles recorded in _useAssetBundleDictionary are forgotten here, not unloaded.
-	/// _mapRenderList, _decoObjectList and _colliderList are not cleared, so a second LoadStage
-	/// adds to the old entries.
 	/// </summary>
 	public void ClearMap ()
 	{
@@ -141,6 +140,9 @@ public class MapManager
 		_pathList.Clear ();
 		_createMaterialDictionary.Clear ();
 		_mapObjectInfoList.Clear ();
+		_mapRenderList.Clear ();
+		_decoObjectList.Clear ();
+		_colliderList.Clear ();
 		_useAssetBundleDictionary.Clear ();
 	}
 	
@@ -273,7 +275,7 @@ public class MapManager
 				// type name must match a LightType member.
 				string[] infos = item.Info.Split(new char[]{'_'});
 				LightType lightType = (LightType)Enum.Parse(typeof(LightType), infos[0]);
-				float lightIntensity = float.Parse(infos[1]);
+				float lightIntensity = float.Parse(infos[1], CultureInfo.InvariantCulture);
 				
 				GameObject go = new GameObject("Light");
 				setTransform (go, mapObjectRoot, item);
@@ -285,17 +287,17 @@ public class MapManager
 				
 				if(infos.Length >= 3){
 					string colors = infos[2];
-					float r = float.Parse(colors.Split(new Char[]{','})[0]);
-					float g = float.Parse(colors.Split(new Char[]{','})[1]);
-					float b = float.Parse(colors.Split(new Char[]{','})[2]);
+					float r = float.Parse(colors.Split(new Char[]{','})[0], CultureInfo.InvariantCulture);
+					float g = float.Parse(colors.Split(new Char[]{','})[1], CultureInfo.InvariantCulture);
+					float b = float.Parse(colors.Split(new Char[]{','})[2], CultureInfo.InvariantCulture);
 					Color d = new Color(r,g,b);
 					go.light.color = d;
 				}
 			} else if (item.Type == ObjectType.LensFlare) {
 				// Info format: "brightness_fadeSpeed". The prefab must carry a LensFlare
 				// component.
-				float brightness = float.Parse(item.Info.Split(new char[]{'_'})[0]);
-				float fedeSpeed = float.Parse(item.Info.Split(new char[]{'_'})[1]);
+				float brightness = float.Parse(item.Info.Split(new char[]{'_'})[0], CultureInfo.InvariantCulture);
+				float fedeSpeed = float.Parse(item.Info.Split(new char[]{'_'})[1], CultureInfo.InvariantCulture);
 				GameObject flareObj = loadGameObect(item);
 				setTransform (flareObj, mapObjectRoot, item);
 				LensFlare lensFlare = flareObj.GetComponent<LensFlare>();
@@ -449,9 +451,9 @@ public class MapManager
 	}
 	
 	/// <summary>
-	/// Alpha mode puts one shared "MapAlpha" instance on every render mesh. Because it is shared,
-	/// textures set for later items overwrite earlier ones. Turning the mode off reapplies each
-	/// item's own material.
+	/// Alpha mode puts a "MapAlpha" instance on every render mesh, one per set of textures, so
+	/// items with the same textures share it. Turning the mode off reapplies each item's own
+	/// material.
 	/// </summary>
 	public void ChangeMapRenderMaterial (bool isAlphaMode)
 	{
@@ -463,13 +465,14 @@ public class MapManager
 		foreach (MapObjectInfo item in this._mapRenderList) {
 			MeshRenderer itemMeshRend = item.GameObject.GetComponentInChildren<MeshRenderer> ();
 			if (isAlphaMode) {
-				if (!this._createMaterialDictionary.ContainsKey ("MapAlpha")) {
+				string alphaKey = "MapAlpha" + item.Textures;
+				if (!this._createMaterialDictionary.ContainsKey (alphaKey)) {
 					Material renderMaterial = Resources.Load ("Materials/MapAlpha") as  Material;
 					Material createMaterial = new Material (renderMaterial);
-					this._createMaterialDictionary.Add ("MapAlpha", createMaterial);
+					this._createMaterialDictionary.Add (alphaKey, createMaterial);
 				}
 				
-				Material mat = this._createMaterialDictionary ["MapAlpha"];
+				Material mat = this._createMaterialDictionary [alphaKey];
 				if (item.Textures.Length > 2) {
 					string[] textures = item.Textures.Split (new char[]{'|'});
 					for (int i=0; i<textures.Length; i++) {
@@ -518,18 +521,19 @@ public class MapManager
 	}
 	
 	/// <summary>
-	/// One material instance is cached per material name and shared by every object using that
-	/// name. Textures set here therefore change every object using that material.
+	/// One material instance is cached per material name and textures, and shared by every object
+	/// using both.
 	/// </summary>
 	private void SetMeshRenderer (MeshRenderer meshRenderer, MapObjectInfo mapObjectInfo)
 	{
-		if (!this._createMaterialDictionary.ContainsKey (mapObjectInfo.Material)) {
+		string matKey = mapObjectInfo.Material + mapObjectInfo.Textures;
+		if (!this._createMaterialDictionary.ContainsKey (matKey)) {
 			Material renderMaterial = Resources.Load ("Materials/" + mapObjectInfo.Material) as  Material;
 			Material createMaterial = new Material (renderMaterial);
-			this._createMaterialDictionary.Add (mapObjectInfo.Material, createMaterial);
+			this._createMaterialDictionary.Add (matKey, createMaterial);
 		}
 		
-		Material mat = this._createMaterialDictionary [mapObjectInfo.Material];
+		Material mat = this._createMaterialDictionary [matKey];
 		// Textures format: "key,texture|key,texture". Strings of two or fewer characters are
 		// treated as having no textures.
 		if (mapObjectInfo.Textures.Length > 2) {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 
@@ -46,14 +47,13 @@ public class MapObjectInfo {
     }
     
 	/// <summary>
-	/// Expects "x,y,z". float.Parse follows the current culture, so a comma-decimal locale misreads
-	/// the values.
+	/// Expects "x,y,z" with dot decimals, read the same in every locale.
 	/// </summary>
 	private Vector3 StringToVecter3(string str){
         string[] datas = str.Split(new char[]{','});
-		float x = float.Parse(datas[0]);
-		float y = float.Parse(datas[1]);
-		float z = float.Parse(datas[2]);
+		float x = float.Parse(datas[0], CultureInfo.InvariantCulture);
+		float y = float.Parse(datas[1], CultureInfo.InvariantCulture);
+		float z = float.Parse(datas[2], CultureInfo.InvariantCulture);
         return new Vector3(x,y,z);
     }
 
@@ -62,10 +62,10 @@ public class MapObjectInfo {
 	/// </summary>
 	private Quaternion StringToQuaternion(string str){
         string[] datas = str.Split(new char[]{','});
-		float x = float.Parse(datas[0]);
-		float y = float.Parse(datas[1]);
-		float z = float.Parse(datas[2]);
-        float w = float.Parse(datas[3]);
+		float x = float.Parse(datas[0], CultureInfo.InvariantCulture);
+		float y = float.Parse(datas[1], CultureInfo.InvariantCulture);
+		float z = float.Parse(datas[2], CultureInfo.InvariantCulture);
+        float w = float.Parse(datas[3], CultureInfo.InvariantCulture);
         return new Quaternion(x,y,z,w);
     }   
 }

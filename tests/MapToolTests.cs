@@ -208,4 +208,68 @@ public class MapToolTests : IDisposable
 		tool.SlideView = -0.2f;
 		Assert.Equal(0f, tool.SlideView);
 	}
+
+	[Fact]
+	public void ACircleOfWideObstaclesEndsWhenItsTurnIsFull()
+	{
+		// An obstacle of type 1 takes 30 degrees: twelve fill the circle.
+		string screen = HostRun.LastScreen(Tool(Load(1) + "click btn_showEdit\nclick btn_ResetData\nset list_Object Obstacle Type 1\nset list_Align CIRCLE\ntype txt_count 1\nclick btn_Apply\nscreen\n", HostRun.Source));
+		Assert.Contains("Obs 1 : 12", screen);
+	}
+
+	/// <summary>The tool booted in this process on the fixture server, with theme's stage 0 loaded.</summary>
+	static MapManager ToolHere(int theme)
+	{
+		Assert.True(HostRun.Port > 0);
+		HostRun.NewProcess();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + HostRun.Port);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", HostRun.NewDevice());
+		Host.Boot("PLATFORM_MAPTOOL", "WindowsEditor");
+		foreach (string line in Load(theme).Split('\n')) Host.Run(line, TextWriter.Null);
+		return (MapManager)typeof(MapTool).GetField("MapManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("ToolCtrl").GetComponent<MapTool>());
+	}
+
+	static string Tex(string road) { return GameObject.Find(road).GetComponentInChildren<MeshRenderer>().material.GetTexture("_MainTex").name; }
+
+	[Fact]
+	public void EachRoadShowsItsOwnTexturesInBothModesAndAnotherStageLeavesNoneOfTheOldMap()
+	{
+		string file = Path.Combine(HostRun.Source, "Map", "3", "3_0", "map3_0.xml");
+		string kept = File.ReadAllText(file);
+		MapManager map;
+		try
+		{
+			File.WriteAllText(file, kept.Replace("road_3\" position=\"0,0,70", "road_4\" position=\"0,0,70"));
+			map = ToolHere(3);
+			Assert.Equal(new[] { "road_3", "road_4" }, new[] { Tex("road_render_0"), Tex("road_render_1") });
+			map.ChangeMapRenderMaterial(true);
+			Assert.Equal(new[] { "road_3", "road_4" }, new[] { Tex("road_render_0"), Tex("road_render_1") });
+		}
+		finally
+		{
+			File.WriteAllText(file, kept);
+		}
+		foreach (string line in "click btn_stageChange\ntype txt_theme 2\nkey Return\nwait 1".Split('\n')) Host.Run(line, TextWriter.Null);
+		// Theme 2's fog: the fog table is filled again for the new stage.
+		Assert.Equal(new Color(0.654f, 0.553f, 0.337f), RenderSettings.fogColor);
+		foreach (string list in new[] { "_colliderList", "_mapRenderList", "_decoObjectList" })
+			Assert.All((System.Collections.Generic.List<MapObjectInfo>)typeof(MapManager).GetField(list, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map), i => Assert.True(i.GameObject != null, list));
+	}
+
+	[Fact]
+	public void AStageReadsItsDotDecimalsInACommaDecimalLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			ToolHere(1);
+			Assert.Equal(1.3f, GameObject.Find("map_collider/1").transform.position.x, 3);
+			Assert.Equal(0.8f, ((Light)UnityEngine.Object.FindObjectOfType(typeof(Light))).intensity, 3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
 }

@@ -397,4 +397,13 @@ public class RunTests : IDisposable
 		Assert.Equal(after == GameCtrl.STEP.GAMEOVER, Ui.gameUI.go_result.activeSelf);
 		Assert.Equal(hearts, Data.heart);
 	}
+
+	[Fact]
+	public void TheSecondWarningStepIsHalfTheWarningDistanceOnEveryStageLoad()
+	{
+		Vector3[] path = { Vector3.zero, new Vector3(0, 0, 100) };
+		GameConf.path = path;
+		GameConf.path = path;
+		Assert.Equal(GameConf.warningPathRatio * 0.5f, GameConf.warning2StepRatio, 6);
+	}
 }
