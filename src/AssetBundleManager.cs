@@ -205,6 +205,7 @@ public class AssetBundleManager
             if(www.error != null)
             {
                 Debug.LogError(www.error);
+                www.Dispose();
                 if(fileInfo.FileName != "version")
                 {
                     StateManager.getinstance.CreateMessagePopup(StateManager.getinstance.getLanguageManger.GetText((int)LANG.RECEIPT_NOTING), restartLoadAssetBundle, PopupType.YesNo, Application.Quit);
@@ -214,6 +215,7 @@ public class AssetBundleManager
             else
             {
                 fileInfo.AssetBundle = www.assetBundle;
+                www.Dispose();
                 _assetBundleInfoDictionary.Add(fileInfo.FileName, fileInfo);
 
                 Progress = (float)_assetBundleInfoDictionary.Count / (float)_serverAssetBundleFileList.Count;

@@ -159,6 +159,7 @@ public class LanguageManger
 				if (www.error != null)
 				{
 					Debug.LogError(www.error);
+					www.Dispose();
 					StateManager.getinstance.DestroyGlobalLoading();
 					StateManager.getinstance.CreateMessagePopup(StateManager.getinstance.getLanguageManger.GetText(1006), restartDownLanguagePack, PopupType.YesNo, Application.Quit);
                     yield break;
@@ -168,6 +169,7 @@ public class LanguageManger
 					// Only successful downloads are recorded, so a failed language is fetched
 					// again on retry.
 					_languagePackList.Add(_language, www.assetBundle);
+					www.Dispose();
 				}
 			}	
 		}			

@@ -299,8 +299,11 @@ public class MainUIManager : MonoBehaviour {
 				string text = GetText(1010);
 				text = text.Replace("%GameName%", GameConf.gameName);
 				_exitGameMessage = StateManager.getinstance.CreateMessagePopup(text, new UIButtonHandler(ExitGame), PopupType.ADYesNo, null);
-				_exitGameMessage.SetADImageInfo(StateManager.getinstance.GetADImageInfo());
-				StateManager.getinstance.ShowADMob(false, false);
+				// With another popup open none is made, and that popup stays as it is.
+				if (_exitGameMessage != null) {
+					_exitGameMessage.SetADImageInfo(StateManager.getinstance.GetADImageInfo());
+					StateManager.getinstance.ShowADMob(false, false);
+				}
 			} else {
 				_exitGameMessage.DestroyPopUp();
 			}
@@ -934,20 +937,22 @@ public class MainUIManager : MonoBehaviour {
 	void HandlePlacementRequestFailure(TJPlacement placement, string error) {
 
 		Debug.Log("Handler HandlePlacementRequestFailure");
+		StateManager.getinstance.DestroyGlobalLoading();
 	}
 	
 	void HandlePlacementContentReady(TJPlacement placement) {
 		
 		Debug.Log("Handler HandlePlacementContentReady");
 
-		// The ad is shown, and the overlay removed, only once the placement reports that its
-		// content is ready.
+		// The ad is shown only once the placement reports that its content is ready; the overlay
+		// is removed either way.
 		if (placement.IsContentReady())
 		{
 			placement.ShowContent();
 			StateManager.getinstance.DestroyGlobalLoading();
 		}else {
 			 // 비디오광고가 준비 되지 못했습니다
+			StateManager.getinstance.DestroyGlobalLoading();
 		}
 	}
 	
@@ -976,7 +981,7 @@ public class MainUIManager : MonoBehaviour {
 			}
 		}
 		
-		// The loading overlay stays up until the ad content is ready and shown.
+		// The loading overlay stays up until the ad content is shown or the request fails.
 		StateManager.getinstance.CreateGlobalLoading();
 
 		//VIDEO AD
@@ -1047,7 +1052,13 @@ public class MainUIManager : MonoBehaviour {
 	}
 
 	public void destroy_Heart() {
-
+		TJPlacement.OnRequestSuccess -= HandlePlacementRequestSuccess;
+		TJPlacement.OnRequestFailure -= HandlePlacementRequestFailure;
+		TJPlacement.OnContentReady -= HandlePlacementContentReady;
+		TJPlacement.OnContentShow -= HandlePlacementContentShow;
+		TJPlacement.OnContentDismiss -= HandlePlacementContentDismiss;
+		TJPlacement.OnPurchaseRequest -= HandleOnPurchaseRequest;
+		TJPlacement.OnRewardRequest -= HandleOnRewardRequest;
 	}
 	
 	
@@ -1367,7 +1378,7 @@ public class MainUIManager : MonoBehaviour {
 	float _moveSpeed = 2000;
 	float _speedRatio = 1;
 	List<GameObject> _modeList = new List<GameObject>();
-	bool _isStartAnimationEnd = true;
+	bool _isStartAnimationEnd = false;
 	float _alphaSpeed = 4;
 	bool _isPlayModeAnim;
 	bool _isDepthStart;
@@ -1527,11 +1538,11 @@ public class MainUIManager : MonoBehaviour {
 	}
 	
 	void itemCheckReset() {
-		// Resetting clears both items, but _useHeart keeps its last value until an item is toggled
-		// again.
+		// Resetting clears both items and their heart cost.
 		GameConf.beforItem_invincible = false;
 		GameConf.beforItem_dragon = false;
 		_useItemHeart = 0;
+		_useHeart = 1;
 		// The count is refreshed immediately instead of waiting for the next Update.
 		HeartUI.lb_heartCount.text = Data.heart.ToString();
 		

@@ -155,6 +155,15 @@ public class MessagePopupComponent : MonoBehaviour
 	{
 		Application.OpenURL(_adUrl);
 	}
+	
+	/// <summary>
+	/// A popup still open when its scene goes (no close path ran) frees the flag as well.
+	/// </summary>
+	private void OnDestroy()
+	{
+		if (IsValid)
+			IsCreate = false;
+	}
     
 	/// <summary>
 	/// Closing an ADYesNo popup turns the banner ad back on, same as the cancel path.

@@ -212,11 +212,14 @@ public class StateManager : MonoBehaviour {
 			_interstitial = new InterstitialAd("YOUR_ADMOB_INTERSTITIAL_UNIT_ID_DRGNCR_TW");
 		}
 		
-		AdRequest request = new AdRequest.Builder().Build();
-		_bannerView.LoadAd(request);
-		// The banner is loaded but stays hidden until ShowADMob(true).
-		ShowADMob(false);
-		_interstitial.LoadAd(request);
+		if (_bannerView != null)
+		{
+			AdRequest request = new AdRequest.Builder().Build();
+			_bannerView.LoadAd(request);
+			// The banner is loaded but stays hidden until ShowADMob(true).
+			ShowADMob(false);
+			_interstitial.LoadAd(request);
+		}
 
 		if(PlatformSwitch.instance.platformType == PlatformSwitch.PlatformType.PLATFORM_DRGNCR_AND)
 			Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID_DRGNCR_AND", false);
@@ -491,7 +494,7 @@ public class StateManager : MonoBehaviour {
 
 		GameObject loadingObj = Instantiate (Resources.Load ("Prefabs/UI/globalLoading")) as GameObject;
 		GameObject uiRoot = GameObject.Find("UIRoot");
-		// The loading object is tracked only when it is parented under UIRoot.
+		// The loading object is kept only when it is parented under UIRoot; else it is destroyed.
 		if (uiRoot != null)
 		{
 			loadingObj.transform.parent = uiRoot.transform;
@@ -502,6 +505,7 @@ public class StateManager : MonoBehaviour {
 		}
 		else
 		{
+			_globalLoading = loadingObj;
 			DestroyGlobalLoading ();
 		}
 	}
@@ -532,6 +536,8 @@ public class StateManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
+		// A duplicate destroying itself in Awake leaves the live instance and its session alone.
+		if (s_ins != this) return;
 		GAV.StopSession();
 		s_ins = null;
 		Debug.Log (": OnDestroy :");

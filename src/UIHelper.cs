@@ -74,11 +74,10 @@ public static class UIHelper
 		
 		if( isTweenScale == true )
 		{
-			// Checks for ButtonScale but adds ButtonTweenScale, so calling this again on an object
-			// without ButtonScale adds another ButtonTweenScale.
+			// No ButtonTweenScale is added over a ButtonScale or over one added by an earlier call.
 			ButtonScale buttonScale = uiObject.GetComponent<ButtonScale>();
 			
-			if( buttonScale == null )
+			if( buttonScale == null && uiObject.GetComponent<ButtonTweenScale>() == null )
 			{
 				uiObject.AddComponent<ButtonTweenScale>();
 			}

@@ -113,7 +113,8 @@ public class WWWHelper {
 				StateManager.getinstance.CreateMessagePopup(StateManager.getinstance.getLanguageManger.GetText(1003),getHeartCallBack , PopupType.YesNo, null);
 				break;
 			case HEADER_USEHEART:
-				StateManager.getinstance.CreateMessagePopup(StateManager.getinstance.getLanguageManger.GetText(1003) ,useHeartCallBack , PopupType.YesNo, null);
+				// The same request again: its count may be 0 (practice) or negative (hearts given).
+				StateManager.getinstance.CreateMessagePopup(StateManager.getinstance.getLanguageManger.GetText(1003) ,delegate() { sendRequestData(obj, HEADER_USEHEART); } , PopupType.YesNo, null);
 				break;
 			}
 		}
@@ -126,12 +127,12 @@ public class WWWHelper {
 	}
 	
 	/// <summary>
-	/// Retries resend using GameConf.user_id. The useHeart retry always sends count 1 with the
-	/// selected mode as stage.
+	/// Retries resend using GameConf.user_id. useHeartCallBack always sends count 1 with the
+	/// selected mode as stage; a failed useHeart is resent as it was instead (requestData).
 	/// </summary>
 	private void getHeartCallBack()
 	{
-		getHeart (GameConf.user_id , false);
+		getHeart (GameConf.user_id , true);
 	}
 
 	private void useHeartCallBack()

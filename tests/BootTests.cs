@@ -35,4 +35,33 @@ public class BootTests
 			}
 		}
 	}
+
+	[Fact]
+	public void YesOnTheHeartRetryPopupSendsTheRequestAgainAtOnce()
+	{
+		string device = HostRun.NewDevice();
+		HostRun.Play(HostRun.FirstPlay, device);
+		using (HostRun.Session host = new HostRun.Session(device))
+		{
+			host.Send("wait 5\nscreen\n");
+			host.WaitFor("\n---\n");
+			GameServerHost.Stop();
+			try
+			{
+				host.Send("wait 31\nscreen\nclick ConfirmButton\n");
+				string output = host.Finish();
+				Assert.Contains("service/GetHeart", output.Substring(output.LastIndexOf("--- screen:")));
+			}
+			finally
+			{
+				GameServerHost.Start(HostRun.Port, HostRun.Source);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheMapToolStartsWithNoAdUnits()
+	{
+		Assert.DoesNotContain("Exception", HostRun.Play("wait 1\n", platform: "PLATFORM_MAPTOOL", runtime: "WindowsEditor"));
+	}
 }

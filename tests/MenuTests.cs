@@ -299,4 +299,40 @@ public class MenuTests
 		Assert.DoesNotContain("tex_scroll1 texture", s[1]);
 		Assert.Contains("MessageLabel label: Language changed to English.", s[1]);
 	}
+
+	[Fact]
+	public void AnItemDroppedByAModeChangeNoLongerCostsItsHearts()
+	{
+		// 10 hearts: the shield (10) is taken, then dropped by leaving Easy; the run costs 1.
+		string output = new Player().Play(Ready + "message StateManager onReceiveJava EVENT/PUSH/HEART/5\n"
+			+ "click btn_easyShield\nclick btn_ModeRight\nwait 1\nclick btn_ModeLeft\nwait 1\nclick btn_play\nwait 2\n");
+		Assert.Contains("\"stage\":1,\"count\":1", output);
+	}
+
+	[Fact]
+	public void BackHomeAfterARunTheSessionGoesOnAndTheFreeHeartIsHandledOnce()
+	{
+		string output = HostRun.Play(HostRun.FirstPlay + "click CancelButton\nwait 10\npress btn_pause\nclick btn_home\nclick ConfirmButton\nwait 4\n"
+			+ "click btn_heartAdd\nframes 2\n");
+		Assert.DoesNotContain("GoogleAnalyticsV3.StopSession", output);
+		Assert.Single(Regex.Matches(output, "Handler HandlePlacementContentReady"));
+	}
+
+	[Fact]
+	public void APopupGoneWithItsSceneLetsTheNextSceneOpenOne()
+	{
+		if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", HostRun.NewDevice());
+		HostRun.NewProcess();
+		UnityEngine.EngineHost.LogSink = line => { };
+		Host.Boot("PLATFORM_DRGNCR_AND", "Android");
+		Host.Frames(10);
+		StateManager.getinstance.CreateMessagePopup("open", null);
+		Host.Frames(1);
+		UnityEngine.EngineHost.LoadScene("ResultScene");
+		bool blocked = MessagePopupComponent.IsCreate;
+		HostRun.NewProcess();
+		UnityEngine.EngineHost.LogSink = Console.WriteLine;
+		Assert.False(blocked);
+	}
 }

@@ -209,6 +209,8 @@ namespace UnityEngine
 		public string text => Resources.Text(bytes);
 		public Texture2D texture => new Texture2D { name = Path.GetFileNameWithoutExtension(_url.Split('?')[0]) };
 		public AssetBundle assetBundle => bundle ??= error == null && bytes.Length > 0 ? AssetBundle.FromBytes(bytes) : null;
+		// Frees the downloaded data; a bundle already taken from it stays loaded.
+		public void Dispose() { Wait(); _bytes = null; }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
