@@ -14,30 +14,7 @@ public class BootTests
 	}
 
 	[Fact]
-	public void AHeartRefreshWithTheServerDownOffersTheRetryPopup()
-	{
-		string device = HostRun.NewDevice();
-		HostRun.Play(HostRun.FirstPlay, device);
-		using (HostRun.Session host = new HostRun.Session(device))
-		{
-			host.Send("wait 5\nscreen\n");
-			host.WaitFor("\n---\n");
-			GameServerHost.Stop();
-			try
-			{
-				host.Send("wait 31\nscreen\n");
-				string screen = HostRun.LastScreen(host.Finish());
-				Assert.Contains("MessagePopup(Clone)/MessageLabel label: Network connection failed. Try again?", screen);
-			}
-			finally
-			{
-				GameServerHost.Start(HostRun.Port, HostRun.Source);
-			}
-		}
-	}
-
-	[Fact]
-	public void YesOnTheHeartRetryPopupSendsTheRequestAgainAtOnce()
+	public void AHeartRefreshWithTheServerDownOffersTheRetryPopupWhoseYesSendsItAgainAtOnce()
 	{
 		string device = HostRun.NewDevice();
 		HostRun.Play(HostRun.FirstPlay, device);
@@ -50,6 +27,7 @@ public class BootTests
 			{
 				host.Send("wait 31\nscreen\nclick ConfirmButton\n");
 				string output = host.Finish();
+				Assert.Contains("MessagePopup(Clone)/MessageLabel label: Network connection failed. Try again?", HostRun.LastScreen(output));
 				Assert.Contains("service/GetHeart", output.Substring(output.LastIndexOf("--- screen:")));
 			}
 			finally
