@@ -49,10 +49,10 @@ public class CameraControl : MonoBehaviour
         float _startLookX = transform.rotation.eulerAngles.x;
 
        transform.LookAt(_target);
-        float _lookAtZ = transform.eulerAngles.x;
+        float _lookAtX = transform.eulerAngles.x;
         float _lookAtY = transform.eulerAngles.y;
 
-        float lerpAngleX = Mathf.LerpAngle(_startLookX, _lookAtZ, speedSmooth * Time.deltaTime);
+        float lerpAngleX = Mathf.LerpAngle(_startLookX, _lookAtX, speedSmooth * Time.deltaTime);
         float lerpAngleY = Mathf.LerpAngle(_startLookY, _lookAtY, speedSmooth * Time.deltaTime);
 
         transform.eulerAngles = new Vector3(lerpAngleX, lerpAngleY, _startLookZ);

@@ -444,7 +444,7 @@ public class GameCtrl : MonoBehaviour {
 		// shield is active.
 		if ( GameConf.selectStep > 1 ) return;
         if (_uiManager.gameMode != GameMode.Easy) return;
-		_uiManager.setWarningStep = 0;
+		_uiManager.warningStep = 0;
         if (_itemMng.contain(OBJECT_NUM.ITEM_BOOSTER) || _itemMng.contain(OBJECT_NUM.ITEM_SHIELD))
             return;
         for ( int idx=0; idx < _warningObjList.Count; idx++ )
@@ -464,9 +464,9 @@ public class GameCtrl : MonoBehaviour {
                 if ( Mathf.Abs(Ox+Px) < GameConf.warningRadius ||
                      Mathf.Abs(Ox-360+Px) < GameConf.warningRadius )
                 {
-                    if (_uiManager.setWarningStep == 0)
+                    if (_uiManager.warningStep == 0)
                     {
-                        _uiManager.setWarningStep = 1;
+                        _uiManager.warningStep = 1;
                     }
 
                     // A monster nearer than warning2StepRatio raises the warning to step 2. Step 1
@@ -475,7 +475,7 @@ public class GameCtrl : MonoBehaviour {
                     if ( obj.pathPosition >= pathPosition &&
                          obj.pathPosition < (pathPosition + GameConf.warning2StepRatio) )
                     {
-                        _uiManager.setWarningStep = 2;
+                        _uiManager.warningStep = 2;
                     }
                 }
             }

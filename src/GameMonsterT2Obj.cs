@@ -8,7 +8,7 @@ using System;
 public class GameMonsterT2Obj : GameMonsterObj
 {
 
-    private float sec_distance;
+    private float rollSpeed;
 
     private Vector3 _coordinateOnPath;
     private Vector3 _lookTarget;
@@ -24,7 +24,7 @@ public class GameMonsterT2Obj : GameMonsterObj
         _audioSource = base.gameObject.AddComponent<AudioSource>();
 
 
-        sec_distance = GameConf.roSpeed + 5.5f;
+        rollSpeed = GameConf.roSpeed + 5.5f;
 
         // Path point and look target are computed once in Start because pathPosition never changes
         // for this monster.
@@ -94,7 +94,7 @@ public class GameMonsterT2Obj : GameMonsterObj
 
         // The roll decreases by (roSpeed + 5.5) degrees per second, so the monster keeps circling
         // the track.
-        x_Axis -= sec_distance * Time.deltaTime;
+        x_Axis -= rollSpeed * Time.deltaTime;
 
     }
 

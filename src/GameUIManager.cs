@@ -1015,27 +1015,27 @@ public class GameUIManager : MonoBehaviour
 		int totalScore = resultScoreStar + resultScoreDistance;
 		gameUI.lb_numScore.text = totalScore.ToString();
 
-		int startCount = 0;
+		int starCount = 0;
 		bool isBestScore = false;
 
 		ResultData rd = new ResultData();
 
-		startCount = StateManager.getinstance.data.getStarStage(GameCtrl.getinstance.GetThemeStageName());
+		starCount = StateManager.getinstance.data.getStarStage(GameCtrl.getinstance.GetThemeStageName());
 
 		// Stage index assumes five themes per step and theme numbers starting at 1; for example
 		// step 2, theme 3 gives (2-1)*5+3-1 = 7. Theme 0 gives -1 for step 1.
 		int stage_num = (GameConf.selectStep-1)*5+GameCtrl.getinstance.GetThemeNum()-1;
 
 		rd = StateManager.getinstance.data.setScore(stage_num, GameCtrl.getinstance.GetThemeStageName(), totalScore, !_isFail);
-		startCount = rd.starCunt;
+		starCount = rd.starCunt;
 		Debug.Log(GameCtrl.getinstance.GetThemeNum());
 		if (GameCtrl.getinstance.GetThemeNum() == 0)
 		{
-			startCount = 0;
+			starCount = 0;
 		}
         isBestScore = rd.newRec;
 		
-        if (!_isFail && startCount > 0)
+        if (!_isFail && starCount > 0)
 		{
 			gameUI.go_clearEffect.gameObject.SetActive(true);
 		}
@@ -1260,7 +1260,7 @@ public class GameUIManager : MonoBehaviour
 
 	}
 
-	public int setWarningStep
+	public int warningStep
 	{
 		get
 		{

@@ -17,7 +17,7 @@ public class PlayerControl : MonoBehaviour
     ParticleSystem ps_bumpHead; //머리충돌
 
     GameObject playerCharacter;
-    GameObject playerTransform;
+    GameObject boosterCharacter;
     AnimationCtrl aniCtrl;
 
     bool bool_turn_left = false;
@@ -59,10 +59,10 @@ public class PlayerControl : MonoBehaviour
         get
         {
             //회전 중 회전속도보다 낮은 음수를 반환하면 중지
-            float tr = _s_Axis;
+            float angle = _s_Axis;
             // A raw angle above 360 makes the getter return -1 and reset _s_Axis to 0, telling the
             // caller to stop the turn; e.g. 370 gives 370/360 > 1, so -1.
-            bool neg = tr > 0 && tr / 360 > 1 ? true : false;
+            bool neg = angle > 0 && angle / 360 > 1 ? true : false;
             if (neg)
             {
                 _s_Axis = 0;
@@ -70,16 +70,16 @@ public class PlayerControl : MonoBehaviour
             }
 
             //그외의 경우 360으로 분리함.
-            tr = tr % 360;
+            angle = angle % 360;
 
-            if (tr < 0)
+            if (angle < 0)
             {
-                tr = 360 + tr;
+                angle = 360 + angle;
             }
 
             // Dividing the wrapped angle by 359 gives a fraction of a full turn, about 0 to 1;
             // e.g. 179.5 gives 0.5.
-            return tr/359;
+            return angle/359;
         }
     }
 
@@ -120,13 +120,13 @@ public class PlayerControl : MonoBehaviour
 
         //캐릭터 생성 후 모델속에 애니메이션 클립을 배열에 담음.
         playerCharacter = Instantiate(Resources.Load("Prefabs/Hero/MC") as GameObject) as GameObject;
-        playerTransform = Instantiate(Resources.Load("Prefabs/Hero/MC_Booster") as GameObject) as GameObject;
+        boosterCharacter = Instantiate(Resources.Load("Prefabs/Hero/MC_Booster") as GameObject) as GameObject;
         aniCtrl = new AnimationCtrl(playerCharacter.GetComponentInChildren<Animation>());
 
         playerCharacter.transform.parent = gameObject.transform;
-        playerTransform.transform.parent = gameObject.transform;
+        boosterCharacter.transform.parent = gameObject.transform;
 
-        playerTransform.SetActive(false);
+        boosterCharacter.SetActive(false);
 
         //파티클 생성
 
@@ -631,7 +631,7 @@ public class PlayerControl : MonoBehaviour
                     }
 
                     playerCharacter.SetActive(false);
-                    playerTransform.SetActive(true);
+                    boosterCharacter.SetActive(true);
 
                     setBoosterParticle(transform);
                     aniCtrl.playFadeAt(11, 0.2f);
@@ -669,7 +669,7 @@ public class PlayerControl : MonoBehaviour
 
                 GameCtrl.getinstance.effectVolume = 1.0f;
                 playerCharacter.SetActive(true);
-                playerTransform.SetActive(false);
+                boosterCharacter.SetActive(false);
                     // After the booster the player gets at least inviTime of shield so there is no
                     // hit right away.
                     if (GameCtrl.getinstance.itemManager.getItem(OBJECT_NUM.ITEM_SHIELD) < GameConf.inviTime)
@@ -785,30 +785,30 @@ public class PlayerControl : MonoBehaviour
         return pt;
     }
 
-    void alphaCtrl(GameObject go, bool _bool)
+    void alphaCtrl(GameObject go, bool visible)
     {
-        SkinnedMeshRenderer[] tr = go.GetComponentsInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer[] renderers = go.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-        foreach (SkinnedMeshRenderer t in tr)
+        foreach (SkinnedMeshRenderer t in renderers)
         {
-            t.enabled = _bool;
+            t.enabled = visible;
         }
     }
 
     IEnumerator OnCR_flashMode()
     {
         _IsFlashMode = true;
-        bool _bool = true;
+        bool visible = true;
 
         // The loop runs while _invi is true, which Update refreshes through invincible each frame.
         while (_invi)
         {
-            if (_bool)
-                _bool = false;
+            if (visible)
+                visible = false;
             else
-                _bool = true;
+                visible = true;
 
-            alphaCtrl(playerCharacter, _bool);
+            alphaCtrl(playerCharacter, visible);
             yield return new WaitForSeconds(0.2f);
         }
 

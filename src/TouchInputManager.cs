@@ -67,7 +67,7 @@ public class TouchInputManager
     /// </summary>
     public void Update()
     {
-        UpdateTouchInput2();
+        UpdateHalfScreenInput();
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ public class TouchInputManager
     /// Every touch overwrites the result, so with several fingers the last one in Input.touches
     /// decides. A touch exactly on the midline counts as Right.
     /// </summary>
-    private void UpdateTouchInput2()
+    private void UpdateHalfScreenInput()
     {
         InputType =  InputType.None;
 
