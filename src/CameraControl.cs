@@ -15,7 +15,7 @@ public class CameraControl : MonoBehaviour
 	{
         transform.position += (transform.up * (2 + shake_camera)) + (-transform.forward * 5);
 
-        _sfx = gameObject.AddComponent<AudioSource>() as AudioSource;
+        _sfx = gameObject.AddComponent<AudioSource>();
         _sfx.loop = true;
         
 		_audioSource = gameObject.GetComponent<AudioSource>();

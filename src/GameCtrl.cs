@@ -236,9 +236,7 @@ public class GameCtrl : MonoBehaviour {
             GameObjectBase objComponent = obj.GetComponent<GameObjectBase>();
             _warningObjList.Add(objComponent);
 
-            GameObjectBase gameMonsterObj = obj.GetComponent<GameObjectBase>();
-
-            if (gameMonsterObj == null)
+            if (objComponent == null)
                 continue;
 
             // One shield material is built per object name, copying the monster's main texture.
@@ -502,7 +500,7 @@ public class GameCtrl : MonoBehaviour {
 
         // type 0 is press and type 1 is release; bool_touch holds whether the finger is currently
         // released.
-        bool_touch = (type == 0 ? false : true);
+        bool_touch = type != 0;
 		// A jump only starts on a press, and only while the player reports that it can jump.
 		if( _player.getJumpState == false || type != 0 )
 		{

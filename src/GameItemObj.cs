@@ -70,7 +70,7 @@ public class GameItemObj : GameObjectBase
 			case OBJECT_NUM.STAR_GOLD:		case OBJECT_NUM.STAR_SILVER:	case OBJECT_NUM.STAR_BRONZE:
 				break;
 		}
-		AudioSource src								= SoundHelper.Sound.PlayAudioClip("ingame_play_item_get", transform.position, GameCtrl.getinstance.effectVolume);
+		SoundHelper.Sound.PlayAudioClip("ingame_play_item_get", transform.position, GameCtrl.getinstance.effectVolume);
 		bool_coroutine								= false;
 		// bool_Destroy ends the CR_MoveToTarget loop, and hiding the renderers removes the pickup
 		// at once while its sound and particles play out.

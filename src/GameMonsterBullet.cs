@@ -16,7 +16,7 @@ public class GameMonsterBullet : MonoBehaviour
 	void Awake()
 	{
 		gameObject.layer                              = (int)GameLayer.OBJECT_EVENT;
-		SphereCollider tCol							= gameObject.AddComponent<SphereCollider>();
+		gameObject.AddComponent<SphereCollider>();
 		sec_distance								= GameConf.monData[Assets.Scripts.Model.OBJECT_NUM.MONSTER_0].bulletSpeed;
 		total_distance								= GameConf.totalMapLength;
 	}

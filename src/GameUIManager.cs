@@ -189,7 +189,7 @@ public class GameUIManager : MonoBehaviour
 			_state = STATE.READY;
 			_scoreStar = 0;
 			_scoreDistance = 0;
-			_readyNum = (int)-1;
+			_readyNum = -1;
 			_isDashMode = false;
 
 			_runNavi = gameUI.go_navigation.GetComponent<RunNavigation>();
@@ -730,7 +730,7 @@ public class GameUIManager : MonoBehaviour
 			
 			if (playCount != currentCount)
 			{
-				AudioSource ss = SoundHelper.Sound.PlayAudioClip("ingame_play_start_count", transform.position, GameCtrl.getinstance.effectVolume);
+				SoundHelper.Sound.PlayAudioClip("ingame_play_start_count", transform.position, GameCtrl.getinstance.effectVolume);
 				
 				currentCount = playCount;
 				gameUI.spr_readCount.transform.localPosition = Vector3.zero;

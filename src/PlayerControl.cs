@@ -62,7 +62,7 @@ public class PlayerControl : MonoBehaviour
             float angle = _s_Axis;
             // A raw angle above 360 makes the getter return -1 and reset _s_Axis to 0, telling the
             // caller to stop the turn; e.g. 370 gives 370/360 > 1, so -1.
-            bool neg = angle > 0 && angle / 360 > 1 ? true : false;
+            bool neg = angle > 0 && angle / 360 > 1;
             if (neg)
             {
                 _s_Axis = 0;

@@ -57,15 +57,13 @@ internal class SoundHelper
 				return null;
 
 			AudioClip clip = Resources.Load(path + clipName) as AudioClip;
-			AudioSource source = PlayAudioClip(clip, position, volume, false);
-			return source;
+			return PlayAudioClip(clip, position, volume, false);
 		}
 		
 		public static AudioSource PlayAudioClip(string clipName, Vector3 position, float volume, bool isLoop)
 		{
 			AudioClip clip = Resources.Load(path + clipName) as AudioClip;
-			AudioSource source = PlayAudioClip(clip, position, volume, isLoop);
-			return source;
+			return PlayAudioClip(clip, position, volume, isLoop);
 		}
 		
 		public static AudioSource PlayAudioClip(string clipName, Vector3 position)
