@@ -135,7 +135,7 @@ public class GameCtrl : MonoBehaviour {
 	private void LoadStage()
 	{
         this.MapManager.LoadStage(GameConf.theme, GameConf.stage);
-        this.MapManager.GetMapRoot().layer = 10;
+        this.MapManager.GetMapRoot().layer = (int)GameLayer.Stage;
 		StartCoroutine( Init () );
 	}
 
@@ -219,9 +219,9 @@ public class GameCtrl : MonoBehaviour {
 
         // 데이타 기반으로 3D Object 로드.
         int itemTotCnt = GameConf.item.length;
-        for( int obj=0; obj < itemTotCnt; obj++ )
+        for( int idx=0; idx < itemTotCnt; idx++ )
         {
-            _itemDrawble.objAlign( GameConf.item.getObjectInfoAt( obj ) );
+            _itemDrawble.objAlign( GameConf.item.getObjectInfoAt( idx ) );
         }
 
         _monsterMaterialDictionary = new Dictionary<string, Material>();

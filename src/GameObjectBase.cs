@@ -41,7 +41,7 @@ public class GameObjectBase : MonoBehaviour
         for (int i = 0; i < objNorm.Length; i++)
         {
             if (objNorm[i].gameObject != null)
-                objNorm[i].gameObject.layer = 9;
+                objNorm[i].gameObject.layer = (int)GameLayer.OBJECT_EVENT;
         }
     }
 

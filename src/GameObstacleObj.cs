@@ -43,9 +43,8 @@ public class GameObstacleObj : GameObjectBase {
     /// Only the first entry of pPt is used, as the dopey effect prefab path.
     /// </summary>
     GameConfig.ObsPt getPT(string[] pPt) {
-        GameConfig.ObsPt do_pt = new GameConfig.ObsPt {
+        return new GameConfig.ObsPt {
             dopey			= "Prefabs/Obstacles/Effect/" + pPt[0]
         };
-        return do_pt;
     }
 }

@@ -428,7 +428,7 @@ public class GameUIManager : MonoBehaviour
 				return;
 			}
 			// Items cannot be used before the run has started.
-			if (GameCtrl.getinstance.step <= 0)
+			if (GameCtrl.getinstance.step <= GameCtrl.STEP.STAND)
 			{
 				return;
 			}
@@ -1727,19 +1727,19 @@ public class GameUIManager : MonoBehaviour
 			case GameMode.Easy:
 				// The run fraction is scaled by mode: for example Normal at 0.5 gives 8000 * 0.5 =
 				// 4000 points.
-				distance = 4000f * _scoreDistance;
+				distance = GameConf.distanceScoreEasy * _scoreDistance;
 				break;
 			case GameMode.Normal:
-				distance = 8000f * _scoreDistance;
+				distance = GameConf.distanceScoreNormal * _scoreDistance;
 				break;
 			case GameMode.Expert:
-				distance = 12000f * _scoreDistance;
+				distance = GameConf.distanceScoreExpert * _scoreDistance;
 				break;
 			case GameMode.Hard:
-				distance = 16000f * _scoreDistance;
+				distance = GameConf.distanceScoreHard * _scoreDistance;
 				break;
 			case GameMode.Crazy:
-				distance = 20000f * _scoreDistance;
+				distance = GameConf.distanceScoreCrazy * _scoreDistance;
 				break;
 			}
 			
@@ -1751,19 +1751,19 @@ public class GameUIManager : MonoBehaviour
 			switch(gameMode)
 			{
 			case GameMode.Easy:
-				distance += 1000f;
+				distance += GameConf.clearScoreEasy;
 				break;
 			case GameMode.Normal:
-				distance += 2000f;
+				distance += GameConf.clearScoreNormal;
 				break;
 			case GameMode.Expert:
-				distance += 3000f;
+				distance += GameConf.clearScoreExpert;
 				break;
 			case GameMode.Hard:
-				distance += 4000f;
+				distance += GameConf.clearScoreHard;
 				break;
 			case GameMode.Crazy:
-				distance += 5000f;
+				distance += GameConf.clearScoreCrazy;
 				break;
 			}
 			
