@@ -20,7 +20,7 @@ public class FogManger
 
 
         FogInfo fogInfo2 = new FogInfo();
-        fogInfo2.Color = fogInfo2.Color = new Color(0.654f, 0.553f, 0.337f);
+        fogInfo2.Color = new Color(0.654f, 0.553f, 0.337f);
         fogInfo2.Mode = FogMode.Linear;
         fogInfo2.Density = 0.01f;
         fogInfo2.LinearFogStart = 0f;
@@ -30,7 +30,7 @@ public class FogManger
         _fogDictionary.Add("2_0", fogInfo2);
 
         FogInfo fogInfo3 = new FogInfo();
-        fogInfo3.Color = fogInfo3.Color = new Color(0.666f, 1f, 0.784f);
+        fogInfo3.Color = new Color(0.666f, 1f, 0.784f);
         fogInfo3.Mode = FogMode.Linear;
         fogInfo3.Density = 0.01f;
         fogInfo3.LinearFogStart = 0f;
@@ -40,7 +40,7 @@ public class FogManger
         _fogDictionary.Add("3_0", fogInfo3);
 
         FogInfo fogInfo4 = new FogInfo();
-        fogInfo4.Color = fogInfo4.Color = new Color(0.078f, 0.11f, 0.302f);
+        fogInfo4.Color = new Color(0.078f, 0.11f, 0.302f);
         fogInfo4.Mode = FogMode.Linear;
         fogInfo4.Density = 0.005f;
         fogInfo4.LinearFogStart = 0f;
@@ -50,7 +50,7 @@ public class FogManger
         _fogDictionary.Add("4_0", fogInfo4);
 
         FogInfo fogInfo5 = new FogInfo();
-        fogInfo5.Color = fogInfo5.Color = new Color(0.67f, 0.855f, 0.917f);
+        fogInfo5.Color = new Color(0.67f, 0.855f, 0.917f);
         fogInfo5.Mode = FogMode.Linear;
         fogInfo5.Density = 0.01f;
         fogInfo5.LinearFogStart = 0f;

@@ -259,24 +259,24 @@ public class GameConf:UnityEngine.Object
     /// </summary>
     static void setItemTime()
     { 
-        float f_time_1 = 360f / roSpeed * 1.166f;
-        float f_time_2 = 360f / roSpeed * 0.833f;
+        float itemTime = 360f / roSpeed * 1.166f;
+        float boosterTime = 360f / roSpeed * 0.833f;
 
-        float f_time_3 = 360f / roSpeed * 0.333f;
-        float f_time_4 = 360f / roSpeed * 0.5f;
+        float invincibleTime = 360f / roSpeed * 0.333f;
+        float reviveTime = 360f / roSpeed * 0.5f;
 
-        float f_time_5 = 360f / roSpeed * 1.666f;
+        float beforeItemTime = 360f / roSpeed * 1.666f;
 
-        _itemTime_magnet = f_time_1;
-        _itemTime_multi  = f_time_1;
-        _itemTime_shield = f_time_1;
-        _itemTime_booster = f_time_2;
+        _itemTime_magnet = itemTime;
+        _itemTime_multi  = itemTime;
+        _itemTime_shield = itemTime;
+        _itemTime_booster = boosterTime;
 
-        _inviTime = f_time_3;
-        _revivalTime = f_time_4;
+        _inviTime = invincibleTime;
+        _revivalTime = reviveTime;
 
-        _beforItemTime_booster = f_time_5;
-        _beforItemTime_shield = f_time_5;
+        _beforItemTime_booster = beforeItemTime;
+        _beforItemTime_shield = beforeItemTime;
     }
     #endregion
 

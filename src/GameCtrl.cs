@@ -1203,7 +1203,7 @@ public class GameCtrl : MonoBehaviour {
                             else
                             {
                                 itemComponent.objNum = OBJECT_NUM.STAR_GOLD;
-                                meshRender.material = MapManager.startMaterialDictionary[ "star_gold" ];
+                                meshRender.material = MapManager.starMaterialDictionary[ "star_gold" ];
                             }
                             
                         }
@@ -1284,7 +1284,7 @@ public class GameCtrl : MonoBehaviour {
         MeshRenderer meshRender = go.GetComponentInChildren<MeshRenderer>();
         if (meshRender != null)
         {
-            meshRender.material = MapManager.startMaterialDictionary["star_gold"];
+            meshRender.material = MapManager.starMaterialDictionary["star_gold"];
         }
 
         while(scale.x < 1.5f)
@@ -1381,7 +1381,7 @@ public class GameCtrl : MonoBehaviour {
         MeshRenderer meshRender = go.GetComponentInChildren<MeshRenderer>();
         if (meshRender != null)
         {
-            meshRender.material = MapManager.startMaterialDictionary[materialName];
+            meshRender.material = MapManager.starMaterialDictionary[materialName];
         }
 
         while(scale.x < 1.5f)

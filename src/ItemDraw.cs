@@ -79,7 +79,7 @@ public class ItemDraw : UnityEngine.Object
 		float pathPercent							= _objInfo.startPoz;
 		float x_Axis								= _objInfo.rotate;
 		int arc										= _objInfo.arc;
-		bool direc									= arc < 0 ? true : false;
+		bool direc									= arc < 0;
 		
 		float offset								= GameConf.objectDistance;
 		int curIndex								= 0;
@@ -87,15 +87,13 @@ public class ItemDraw : UnityEngine.Object
 		OBJECT_NUM objectNum_Order							= OBJECT_NUM.NONE;
 		float incrementAmount						= 0;
 		float curve									= 0;
-		float objectRotate							= 0;
 		float height								= 0f;
-		float distance								= 0f;
 		
 		float bufferPathPercent						= _objInfo.startPoz;
 		// A jump always spans half of GameConf.jDistance, rounded, and its own count is ignored.
 		_objInfo.cunt								= _objInfo.type == ALIGN_TYPE.JUMP ? Mathf.RoundToInt (GameConf.jDistance * 0.5f) : _objInfo.cunt;
 		float halfCount								= _objInfo.cunt * 0.5f;
-		int point									= _objInfo.oderList.Length;
+		int orderCount								= _objInfo.oderList.Length;
 		// The path is walked in steps of 0.0001, and an object is placed once it is past the
 		// spacing of the last one; the loop stops at the path end even when fewer than cunt
 		// objects fit.
@@ -125,15 +123,14 @@ public class ItemDraw : UnityEngine.Object
 						break;
 				}
 				
-				objectRotate							= GameConf.objectRotate;
 				// A line spreads its total curve over all objects; the other shapes turn by
 				// GameConf.objectRotate.
-				curve									= _objInfo.type == ALIGN_TYPE.LINER ? _objInfo.curve / _objInfo.cunt : objectRotate;
+				curve									= _objInfo.type == ALIGN_TYPE.LINER ? _objInfo.curve / _objInfo.cunt : GameConf.objectRotate;
 				x_Axis									= objectAlignHandler(_objInfo.type, x_Axis, pathPercent , arc, curve, curIndex, direc, height, _objInfo.oderList);
 				curIndex++;
 					
 				// The order list repeats, so with 3 kinds, object 4 uses kind 1.
-				orderIndex								= curIndex % point;
+				orderIndex								= curIndex % orderCount;
 				bufferPathPercent						= pathPercent + incrementAmount;
 			}
 			pathPercent									+= 0.0001f;
@@ -151,17 +148,17 @@ public class ItemDraw : UnityEngine.Object
 		// degrees. With arc 180 that gives 9 slots, and wide monsters use several slots each.
 		int circleCount								= type == ALIGN_TYPE.CIRCLE ? 360 : arc;
 		int div											= 20;
-		int c											= Mathf.FloorToInt(circleCount / div);
-		int curP										= oderList.Length;
-		int orderIndex									= _index % curP;
+		int slotCount									= Mathf.FloorToInt(circleCount / div);
+		int orderCount										= oderList.Length;
+		int orderIndex									= _index % orderCount;
 		float angleCount								= 0;
 		switch(type)
 		{
 			case ALIGN_TYPE.CIRCLE:
 			case ALIGN_TYPE.HALFCIRCLE:
-				for(int i = 0; i < c; i++)
+				for(int i = 0; i < slotCount; i++)
 				{
-					orderIndex					= i % curP;
+					orderIndex					= i % orderCount;
 					_coord						= iTween.PointOnPath(_path, pathPercent);
 					_lookAt						= iTween.PointOnPath(_path, pathPercent + GameConf.lookAheadAmount);
 					

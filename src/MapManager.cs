@@ -16,7 +16,7 @@ public class MapManager
 	
 	private const int _decoActiveDistance = 15;
 	
-	private FogManger _forManger = new FogManger();
+	private FogManger _fogManger = new FogManger();
 	
 	private Dictionary<string,AssetBundle> _useAssetBundleDictionary = new Dictionary<string, AssetBundle>();
 	private Dictionary<string,Material> _createMaterialDictionary = new Dictionary<string, Material>();
@@ -34,7 +34,7 @@ public class MapManager
 	
 	private bool _materialAlpha = false;
 	
-	public Dictionary<string, Material> startMaterialDictionary = new Dictionary<string, Material>();
+	public Dictionary<string, Material> starMaterialDictionary = new Dictionary<string, Material>();
 	
 	public MapManager (AssetBundleManager assetBundleManager)
 	{
@@ -44,9 +44,9 @@ public class MapManager
 		Material gold = Resources.Load("Materials/star_gold") as  Material;
 		Material bronze = Resources.Load("Materials/star_bronze") as  Material;
 		Material silver = Resources.Load("Materials/star_silver") as  Material;
-		startMaterialDictionary.Add("star_gold", gold);
-		startMaterialDictionary.Add("star_bronze", bronze);
-		startMaterialDictionary.Add("star_silver", silver);
+		starMaterialDictionary.Add("star_gold", gold);
+		starMaterialDictionary.Add("star_bronze", bronze);
+		starMaterialDictionary.Add("star_silver", silver);
 	}
 	
 	public GameObject GetMapRoot ()
@@ -104,7 +104,7 @@ public class MapManager
 		_currentTheme = themeName;
 		_currentStageNo = stageNo;
 		
-		_forManger.Init(_currentTheme,_currentStageNo);
+		_fogManger.Init(_currentTheme,_currentStageNo);
 		
 		//Load Map Infomations
 		bool infoLoad = loadMapInfo ();
@@ -115,11 +115,11 @@ public class MapManager
 	
 		// Runs only when both text assets were found; on failure no geometry is built and IsMap
 		// stays false.
-		GameCtrl.getinstance.StartCoroutine(starCreateMap());
+		GameCtrl.getinstance.StartCoroutine(startCreateMap());
 		
 	}
 
-	private IEnumerator starCreateMap ()
+	private IEnumerator startCreateMap ()
 	{
 		// Roads must be built first. createMapObject uses _colliderList to number decorations, and
 		// removeColliderMesh needs the "map_collider" root.
@@ -202,14 +202,14 @@ public class MapManager
 	private bool loadMapInfo ()
 	{
 		// load Map Xml
-		string mapName1 = "map" + GetThemeStageName;
-		AssetBundle mapBundle1 = getAssetBundle (mapName1);
-		if (mapBundle1 == null || !mapBundle1.Contains (mapName1)) {
+		string mapXmlName = "map" + GetThemeStageName;
+		AssetBundle mapXmlBundle = getAssetBundle (mapXmlName);
+		if (mapXmlBundle == null || !mapXmlBundle.Contains (mapXmlName)) {
 			Debug.LogError ("No have " + GetThemeStageName + " Asset or map xml !!! ");
 			return false;
 		}
 		
-		TextAsset mapObjText = mapBundle1.Load (mapName1) as TextAsset;
+		TextAsset mapObjText = mapXmlBundle.Load (mapXmlName) as TextAsset;
 		XmlDocument mapXml = new XmlDocument ();
 		mapXml.LoadXml (mapObjText.text);
 		XmlNodeList mapObjectNodelist = Helper.Xml.GetXmlNodes (mapXml, "xml/mapobjectinfo");
@@ -220,14 +220,14 @@ public class MapManager
 		}
 		
 		// GameObject사용한 ObjectSetDat로드
-		string mapName2 = "objectSetdat" + GetThemeStageName;
-		AssetBundle mapBundle2 = getAssetBundle (mapName2);
-		if (mapBundle2 == null || !mapBundle2.Contains (mapName2)) {
-			Debug.LogError ("No have " + mapName2 + " Asset or map xml !!! ");
+		string objectSetDatName = "objectSetdat" + GetThemeStageName;
+		AssetBundle objectSetDatBundle = getAssetBundle (objectSetDatName);
+		if (objectSetDatBundle == null || !objectSetDatBundle.Contains (objectSetDatName)) {
+			Debug.LogError ("No have " + objectSetDatName + " Asset or map xml !!! ");
 			return false;
 		}
 		
-		TextAsset encodeText = mapBundle2.Load (mapName2) as TextAsset;
+		TextAsset encodeText = objectSetDatBundle.Load (objectSetDatName) as TextAsset;
 		if (encodeText == null) {
 			Debug.LogError("objectSetDat null");
 			// A null asset still counts as success. A fixed string is stored instead, so
@@ -290,8 +290,7 @@ public class MapManager
 					float r = float.Parse(colors.Split(new Char[]{','})[0], CultureInfo.InvariantCulture);
 					float g = float.Parse(colors.Split(new Char[]{','})[1], CultureInfo.InvariantCulture);
 					float b = float.Parse(colors.Split(new Char[]{','})[2], CultureInfo.InvariantCulture);
-					Color d = new Color(r,g,b);
-					go.light.color = d;
+					go.light.color = new Color(r,g,b);
 				}
 			} else if (item.Type == ObjectType.LensFlare) {
 				// Info format: "brightness_fadeSpeed". The prefab must carry a LensFlare

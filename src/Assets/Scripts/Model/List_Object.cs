@@ -27,11 +27,11 @@ namespace Assets.Scripts.Model
             interval = 0;
         }
 
-        public void data(ALIGN_TYPE _type, float _startPoz, int _distance, int _rot, int _arc, int _curve, int _interval, OBJECT_NUM[] _oderList)
+        public void data(ALIGN_TYPE _type, float _startPoz, int _cunt, int _rot, int _arc, int _curve, int _interval, OBJECT_NUM[] _oderList)
         {
             type = _type;
             startPoz = _startPoz;
-            cunt = _distance;
+            cunt = _cunt;
             rotate = _rot;
             arc = _arc;
             curve = _curve;
