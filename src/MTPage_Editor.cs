@@ -226,7 +226,7 @@ public class MTPage_Editor : MapToolPage
     private void objectSelectionChang_Listener()
     {
         // Each pick appends to the order, so the same object can be listed more than once.
-        list_objOrder.Add((OBJECT_NUM)(int)list_Object.data);
+        list_objOrder.Add((OBJECT_NUM)list_Object.data);
         addListText = list_Object.value;
     }
     /// <summary>
@@ -251,11 +251,10 @@ public class MTPage_Editor : MapToolPage
     /// </summary>
     private ALIGN_TYPE valueFieldActive{
         set{
-            ALIGN_TYPE type = value;
             txt_count.gameObject.SetActive(false);
             txt_arc.gameObject.SetActive(false);
             txt_curve.gameObject.SetActive(false);
-            switch(type){
+            switch(value){
                 case ALIGN_TYPE.JUMP :
                     //Nothing
                     break;
@@ -309,7 +308,7 @@ public class MTPage_Editor : MapToolPage
     private void alignSelectionChang_Listener()
     {
         if(list_Align.data == null) return;
-        valueFieldActive = (ALIGN_TYPE)(int)list_Align.data;
+        valueFieldActive = (ALIGN_TYPE)list_Align.data;
     }
     private void dataSelectionChang_Listener()
     {
@@ -471,7 +470,7 @@ public class MTPage_Editor : MapToolPage
             _mt.showState = "Non select Align Type";
             return;
         }
-        AddObjAlignListener((ALIGN_TYPE)(int)list_Align.data);
+        AddObjAlignListener((ALIGN_TYPE)list_Align.data);
         // A count below 1 means AddObjAlignListener refused or built nothing, so nothing is added.
         if (objInfo.cunt < 1) return;
         // A clone is stored because objInfo is reset and reused right after.
@@ -553,7 +552,7 @@ public class MTPage_Editor : MapToolPage
         }
         else if (Input.GetKey(KeyCode.DownArrow))
         {
-            // The camera FOV is raised here, but line 534 overwrites it with _cameraFov each
+            // The camera FOV is raised here, but the end of Update overwrites it with _cameraFov each
             // frame. _cameraFov is capped at 110.
             if (Camera.main.fieldOfView < 110)
                 Camera.main.fieldOfView += 20 * (speed * 0.5f) * Time.deltaTime;

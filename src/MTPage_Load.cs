@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sio = System.IO;
 
 /// <summary>
 /// Load page, page number 0. Starts loading the asset bundles and moves to stage choice once

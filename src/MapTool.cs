@@ -103,8 +103,6 @@ public class MapTool : MonoBehaviour {
 
 	void targetPoz()
 	{
-		Vector3 rayDetc;
-
 		Vector3	trnPoz = iTween.PointOnPath (GameConf.path, pathPosition);
 		Vector3 trgPoz = iTween.PointOnPath (GameConf.path, pathPosition + GameConf.lookAheadAmount);
 		
@@ -121,10 +119,8 @@ public class MapTool : MonoBehaviour {
 		this.transform.eulerAngles = new Vector3(rotX, rotY, 0f);
 		this.transform.Rotate (Vector3.forward * RoteView);
 		
-		rayDetc = this.transform.TransformDirection (Vector3.down);
-		
 		// When the ray hits nothing, the target goes to the world origin.
-		target.transform.position = RaycastHitPoz (rayDetc);
+		target.transform.position = RaycastHitPoz (this.transform.TransformDirection (Vector3.down));
 		target.transform.rotation = this.transform.rotation;
 	}
 
@@ -136,12 +132,9 @@ public class MapTool : MonoBehaviour {
 		Vector3	znPoz = iTween.PointOnPath (GameConf.path, time);
 		Vector3 trgPoz = target.transform.position;
 		
-		float	upPoz = _down;
-		
 		_camera.position = znPoz;
 		
-		Vector3 v3 = target.transform.up * upPoz;
-		_camera.position += v3;
+		_camera.position += target.transform.up * _down;
 		
 		_camera.LookAt(trgPoz);	
 	}
@@ -154,8 +147,7 @@ public class MapTool : MonoBehaviour {
 		_camera.position	= _poz;
 		_camera.eulerAngles	= _rot;
 		
-		Vector3 v3 = _camera.transform.up * -upPoz +  _camera.transform.forward * -forwardPoz;
-		_camera.position += v3;	
+		_camera.position += _camera.transform.up * -upPoz +  _camera.transform.forward * -forwardPoz;	
 	}
 
 	void keyChk()
@@ -292,7 +284,7 @@ public class MapTool : MonoBehaviour {
 		}
 
 		// This empty layout is used when nothing could be read.
-		string	objWriteStr = "{\"ver\":0,\"obj\":[]}";
+		string	objJsonStr = "{\"ver\":0,\"obj\":[]}";
 
 		string	filePah		= string.Empty;
 		string	objReadStr	= string.Empty;
@@ -318,14 +310,14 @@ public class MapTool : MonoBehaviour {
 		if(objReadStr != null) 
 		{
 			_dataLoadChk = true;
-			objWriteStr = PUtil.Decrypt(objReadStr, GameConf.privateKey);
+			objJsonStr = PUtil.Decrypt(objReadStr, GameConf.privateKey);
 		}
 		else 
 		{
 			showState = "Not Find Local ItemSet File";
 		}
 
-		list_obj = JsonReader.Deserialize<List_Object> (objWriteStr);
+		list_obj = JsonReader.Deserialize<List_Object> (objJsonStr);
 		// Loading a stage always ends on the map view page.
 		panelPage = 2;
 
@@ -367,8 +359,7 @@ public class MapTool : MonoBehaviour {
 			else if(target) target.transform.GetChild(0).renderer.enabled = false;
 		
 			// Each page is 720 panel units wide, so page 2 scrolls to x = -1440.
-			Vector3 v3 = new Vector3( (float)(_panelPage * -720), 0f, 0f);
-			SpringPanel.Begin(uiPanel.cachedGameObject, v3, 6);
+			SpringPanel.Begin(uiPanel.cachedGameObject, new Vector3(_panelPage * -720, 0f, 0f), 6);
 			
 			if (OnScroll != null)
 			{
@@ -436,8 +427,8 @@ public class MapTool : MonoBehaviour {
 		}
 		set
 		{
-			if(value == string.Empty) (txt_state as UIInput).gameObject.SetActive(false);
-			else (txt_state as UIInput).gameObject.SetActive(true);
+			if(value == string.Empty) txt_state.gameObject.SetActive(false);
+			else txt_state.gameObject.SetActive(true);
 			
 			txt_state.label.text = value;
 			
