@@ -258,8 +258,8 @@ public class AssetBundleManager
             yield break;
         }
 
-        XmlNodeList pointsNodes = Helper.Xml.GetXmlNodes(xmlDocument, "xml/file");
-        foreach (XmlNode node in pointsNodes)
+        XmlNodeList fileNodes = Helper.Xml.GetXmlNodes(xmlDocument, "xml/file");
+        foreach (XmlNode node in fileNodes)
         {
             AssetBundleInfo assetBundleInfo = new AssetBundleInfo();
             assetBundleInfo.LoadFromXmlNode(node);

@@ -1040,8 +1040,8 @@ public class MainUIManager : MonoBehaviour {
 	/// </summary>
 	void OnApplicationFocus(bool focused) {
 		if (focused) {
-			float remainTime = Time.realtimeSinceStartup - _currentTime;
-			Data.heartTime -= remainTime;
+			float awayTime = Time.realtimeSinceStartup - _currentTime;
+			Data.heartTime -= awayTime;
 		} else {
 			_currentTime = Time.realtimeSinceStartup;
 		}
@@ -1903,20 +1903,20 @@ public class MainUIManager : MonoBehaviour {
 		if (_isPlayModeAnim)
 			return;
 		
-		int num = (int)GameConf.selectMode;
-		num--;
-		if (num < 0) {
+		int modeIndex = (int)GameConf.selectMode;
+		modeIndex--;
+		if (modeIndex < 0) {
 			// Mode values wrap around 0 to 5, so the carousel is circular.
-			num = 5;
+			modeIndex = 5;
 		}
 		
 		_isClickRight = false;
 		// Parsing the number string gives the enum member with that value.
-		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), num.ToString(), true);
+		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
 		
 		// A mode can be played only if the mode just below it has been cleared. When the new index
 		// is more than one above _lastClearMode, the play button shows its disabled sprite.
-		if ((int)_lastClearMode < num-1 && _isStartAnimationEnd) {
+		if ((int)_lastClearMode < modeIndex-1 && _isStartAnimationEnd) {
 			SetPlayButtonActive(false);
 		} else {
 			SetPlayButtonActive(true);
@@ -1930,16 +1930,16 @@ public class MainUIManager : MonoBehaviour {
 		if (_isPlayModeAnim)
 			return;
 		
-		int num = (int)GameConf.selectMode;
-		num++;
-		if (num > 5) {
-			num = 0;
+		int modeIndex = (int)GameConf.selectMode;
+		modeIndex++;
+		if (modeIndex > 5) {
+			modeIndex = 0;
 		}
 		
 		_isClickRight = true;
-		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), num.ToString(), true);
+		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
 		
-		if ((int)_lastClearMode < num-1 && _isStartAnimationEnd) {
+		if ((int)_lastClearMode < modeIndex-1 && _isStartAnimationEnd) {
 			SetPlayButtonActive(false);
 		} else {
 			SetPlayButtonActive(true);

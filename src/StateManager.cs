@@ -574,13 +574,13 @@ public class StateManager : MonoBehaviour {
 	
 	private void sendNoti()
 	{
-		float chk = data.getFullLeftTime;
+		float fullLeftTime = data.getFullLeftTime;
 		
 		// No notification is scheduled when hearts are already full. The fractional seconds are
 		// dropped by the cast to long.
-		if(chk <= 0) return;
+		if(fullLeftTime <= 0) return;
 		
-		Debug.Log (": getFullLeftTime : " + chk);
-		SendNotification(2, (long)chk, GameConf.gameName, _languageManger.GetText(1026), true, true, true, "app_icon");
+		Debug.Log (": getFullLeftTime : " + fullLeftTime);
+		SendNotification(2, (long)fullLeftTime, GameConf.gameName, _languageManger.GetText(1026), true, true, true, "app_icon");
 	}
 }

@@ -47,27 +47,27 @@ public static class UIHelper
 		
 		buttonMessage.trigger = trigger;
 		
-		SphereCollider obj1 = uiObject.GetComponent<SphereCollider>();
+		SphereCollider sphereCollider = uiObject.GetComponent<SphereCollider>();
 		
 		// A collider is needed to receive touches; an existing sphere or box collider is kept as
 		// is.
-		if(obj1 == null) 
+		if(sphereCollider == null) 
 		{
-			BoxCollider obj2 = uiObject.GetComponent<BoxCollider>();
+			BoxCollider boxCollider = uiObject.GetComponent<BoxCollider>();
 			
-			if( obj2 == null )
+			if( boxCollider == null )
 			{
-				obj2 = uiObject.AddComponent<BoxCollider>();
-				obj2.isTrigger = true;
+				boxCollider = uiObject.AddComponent<BoxCollider>();
+				boxCollider.isTrigger = true;
 				// Pulled slightly toward the camera, sized to the first child sprite, or 1x1 when
 				// there is none.
-				obj2.center = new Vector3(0,0,-3);
-				obj2.size = new Vector3(1,1,0);
+				boxCollider.center = new Vector3(0,0,-3);
+				boxCollider.size = new Vector3(1,1,0);
 				
 				UISprite sprite = uiObject.GetComponentInChildren<UISprite>();
 				if( sprite != null )
 				{
-					obj2.size = new Vector3(sprite.localSize.x, sprite.localSize.y, 0);
+					boxCollider.size = new Vector3(sprite.localSize.x, sprite.localSize.y, 0);
 				}
 			}
 		}
