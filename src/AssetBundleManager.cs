@@ -33,8 +33,7 @@ public class AssetBundleManager
 
     public static bool HasAssetBundle(string url)
     {
-        bool isHaveBundle = false;
-        return isHaveBundle;
+        return false;
     }
 
     public static UnityEngine.AssetBundle GetAssetsBundle(string url)
@@ -116,7 +115,7 @@ public class AssetBundleManager
             return;
         }
 
-        if(fileList.signal == 3)
+        if(fileList.signal == WWWHelper.RESPONSE_CODE_VERSION)
         {
             _serverAssetBundleFileList.Clear();
 

@@ -378,14 +378,10 @@ public class MainUIManager : MonoBehaviour {
 			// textures captured at start.
 			AssetBundle assetbundle = _languageManger._languagePackList[_languageManger.Language];
 			
-			Texture2D tex_scroll1 = assetbundle.Load("howto_page1") as Texture2D;
-			HowtoUI.tex_scroll1.mainTexture = tex_scroll1;
-			Texture2D tex_scroll2 = assetbundle.Load("howto_page2") as Texture2D;
-			HowtoUI.tex_scroll2.mainTexture = tex_scroll2;
-			Texture2D tex_scrollBtn1 = assetbundle.Load("btn_howto_next1") as Texture2D;
-			HowtoUI.tex_scrollBtn1.mainTexture = tex_scrollBtn1;
-			Texture2D tex_scrollBtn2 = assetbundle.Load("btn_howto_practice") as Texture2D;
-			HowtoUI.tex_scrollBtn2.mainTexture = tex_scrollBtn2;
+			HowtoUI.tex_scroll1.mainTexture = assetbundle.Load("howto_page1") as Texture2D;
+			HowtoUI.tex_scroll2.mainTexture = assetbundle.Load("howto_page2") as Texture2D;
+			HowtoUI.tex_scrollBtn1.mainTexture = assetbundle.Load("btn_howto_next1") as Texture2D;
+			HowtoUI.tex_scrollBtn2.mainTexture = assetbundle.Load("btn_howto_practice") as Texture2D;
 			
 		} else {
 			HowtoUI.tex_scroll1.mainTexture = tex_scroll1eng;
@@ -1440,7 +1436,7 @@ public class MainUIManager : MonoBehaviour {
 	}
 
 	void setBestScore() {
-		string value = ((int)Data.bestScore).ToString();
+		string value = Data.bestScore.ToString();
 		string strScore = string.Empty;
 		// This inserts a comma every three digits, counting from the right. i == 0 is skipped so
 		// there is never a leading comma. For example, 1234567 becomes "1,234,567".
@@ -1905,14 +1901,14 @@ public class MainUIManager : MonoBehaviour {
 		
 		int modeIndex = (int)GameConf.selectMode;
 		modeIndex--;
-		if (modeIndex < 0) {
+		if (modeIndex < (int)GameMode.Practice) {
 			// Mode values wrap around 0 to 5, so the carousel is circular.
-			modeIndex = 5;
+			modeIndex = (int)GameMode.Crazy;
 		}
 		
 		_isClickRight = false;
 		// Parsing the number string gives the enum member with that value.
-		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
+		GameConf.selectMode = (GameMode)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
 		
 		// A mode can be played only if the mode just below it has been cleared. When the new index
 		// is more than one above _lastClearMode, the play button shows its disabled sprite.
@@ -1932,12 +1928,12 @@ public class MainUIManager : MonoBehaviour {
 		
 		int modeIndex = (int)GameConf.selectMode;
 		modeIndex++;
-		if (modeIndex > 5) {
-			modeIndex = 0;
+		if (modeIndex > (int)GameMode.Crazy) {
+			modeIndex = (int)GameMode.Practice;
 		}
 		
 		_isClickRight = true;
-		GameConf.selectMode = (GameMode)(int)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
+		GameConf.selectMode = (GameMode)System.Enum.Parse(typeof(GameMode), modeIndex.ToString(), true);
 		
 		if ((int)_lastClearMode < modeIndex-1 && _isStartAnimationEnd) {
 			SetPlayButtonActive(false);

@@ -57,7 +57,7 @@ public class PlatformSwitch : MonoBehaviour
 
     public bool UsePlatformAccount()
     {
-        return LoginPlatform != PlatformType.PLATFORM_NONE ? true : false;
+        return LoginPlatform != PlatformType.PLATFORM_NONE;
     }
 
     void Awake()

@@ -47,8 +47,7 @@ public class WWWHelper {
 	/// </summary>
 	public void getHeart(string _id , bool reFresh = false){
 		if (_id == string.Empty) return;
-		TimeSpan spent = TimeSpan.FromMinutes(0);
-		spent = DateTime.UtcNow - now_time;
+		TimeSpan spent = DateTime.UtcNow - now_time;
 		if(!reFresh && spent.TotalSeconds < 28 ) return;
 		now_time = DateTime.UtcNow;
 		Dictionary<string, object> req = new Dictionary<string, object> ();
