@@ -149,7 +149,7 @@ public class ItemDraw : UnityEngine.Object
 		int circleCount								= type == ALIGN_TYPE.CIRCLE ? 360 : arc;
 		int div											= 20;
 		int slotCount									= Mathf.FloorToInt(circleCount / div);
-		int orderCount										= oderList.Length;
+		int orderCount									= oderList.Length;
 		int orderIndex									= _index % orderCount;
 		float angleCount								= 0;
 		switch(type)
